@@ -1518,6 +1518,7 @@ public class GamePlateauManager : MonoBehaviour {
         playedCardGO.transform.position = new Vector3(offsetX, offsetY, -6);
         playedCardGO.SetActive(true);
         soundManager.Instance.playFXSound(soundManager.Instance.bombWistle);
+        Invoke("dropBomb", 2f); // the shots fall once the object has had time to arrive
 
         playedCardId = -1;
     }
@@ -1620,6 +1621,7 @@ public class GamePlateauManager : MonoBehaviour {
         playedCardGO.GetComponent<Renderer>().enabled = true;
         playedCardGO.SetActive(true);
         soundManager.Instance.playFXSound(soundManager.Instance.missilehum);
+        Invoke("dropBomb", 2f); // the shots fall once the object has had time to arrive
         playedCardId = -1;
     }
 	

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Drag-and-drop for units during the Start phase: follows the pointer, then snaps to the square
+/// Drag-and-drop for units during the Position phase: follows the pointer, then snaps to the square
 /// chosen by abCase or goes back to the unit's stable position.
 /// </summary>
 public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragHandler, IEndDragHandler
@@ -28,7 +28,7 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
     {
         // A new drag starts only when none is in progress, so a second pointer cannot steal the
         // held unit.
-        if ((sharedData.Instance.gameManager.gameState == gameStateEnum.Start) && (handledObj == null))
+        if ((sharedData.Instance.gameManager.gameState == gameStateEnum.Position) && (handledObj == null))
         {
             dragableItem = false;
 
@@ -93,7 +93,7 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
 
     public void OnDrag(PointerEventData eventData)
     {
-        if (dragableItem && (sharedData.Instance.gameManager.gameState == gameStateEnum.Start))
+        if (dragableItem && (sharedData.Instance.gameManager.gameState == gameStateEnum.Position))
         {
             // DistanceToCamera is the depth used to turn the screen point into a world point.
             var pos = new Vector3(eventData.position.x, eventData.position.y, DistanceToCamera);

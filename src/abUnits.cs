@@ -360,11 +360,11 @@ public class abUnits : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
   /// <summary>
   /// Schedules the long press holdTime seconds later (0.2 s by default), and only while the game
-  /// state is Playing.
+  /// state is Position (the placement phase).
   /// </summary>
   public void OnPointerDown(PointerEventData eventData)
   {
-    if (sharedData.Instance.gameManager.gameState == gameStateEnum.Playing)
+    if (sharedData.Instance.gameManager.gameState == gameStateEnum.Position)
     {
       Invoke("OnLongPress", this.holdTime);
     }
@@ -377,7 +377,7 @@ public class abUnits : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	/// </summary>
 	public void OnPointerUp(PointerEventData eventData)
 	{
-    if (sharedData.Instance.gameManager.gameState == gameStateEnum.Playing)
+    if (sharedData.Instance.gameManager.gameState == gameStateEnum.Position)
     {
       CancelInvoke( "OnLongPress" );
       if (! preventShortClick && isStartPosition == false) //short click

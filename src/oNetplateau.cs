@@ -225,11 +225,11 @@ public class oNetplateau : GamePlateauManager
                 radar.SetActive(false);
                 radarJ1.SetActive(true);
 
-                // On the opponent's turn its moves are driven through oIaPlayerNet until its shot
+                // On the opponent's turn its moves are driven through IaPlayerNet until its shot
                 // count is reached.
                 if (nombreDeCoupsJoues < nombreDeCoups)
                 {
-                    oIaPlayerNet.Instance.playTurn();
+                    IaPlayerNet.Instance.playTurn();
                 }
                 else
                 {

@@ -1,0 +1,14 @@
+/// <summary>
+/// Show animation of a dialog box. Each value other than None is played by its name as an
+/// animator state on the box's Animator, so the states must be named exactly like these.
+/// </summary>
+public enum eShowAnimation
+{
+    None,
+    FadeIn,
+    ScaleIn,
+    SlideInFromTop,
+    SlideInFromBottom,
+    SlideInFromLeft,
+    SlideInFromRight
+}

@@ -1,0 +1,67 @@
+// Stand-in for PUN's small types: PhotonTargets, PunRPC, PhotonMessageInfo, PhotonPlayer, CloudRegionCode,
+// Room, RoomOptions and TypedLobby.
+using System;
+using ExitGames.Client.Photon;
+
+public enum PhotonTargets { All, Others, MasterClient }
+
+public enum CloudRegionCode { eu, us, asia, jp, au, usw, sa, kr, none }
+
+[AttributeUsage(AttributeTargets.Method)]
+public class PunRPC : Attribute { }
+
+public struct PhotonMessageInfo
+{
+	public PhotonPlayer sender;
+	public PhotonView photonView;
+	public double timestamp;
+
+	public PhotonMessageInfo(PhotonPlayer sender, PhotonView view, double timestamp)
+	{
+		this.sender = sender;
+		photonView = view;
+		this.timestamp = timestamp;
+	}
+}
+
+public class PhotonPlayer
+{
+	public int ID { get; internal set; }
+	public readonly bool IsLocal;
+	public string NickName = "";
+
+	public PhotonPlayer(bool isLocal, int id)
+	{
+		IsLocal = isLocal;
+		ID = id;
+	}
+
+	public bool IsMasterClient => PhotonNetwork.inRoom && PhotonNetwork.masterClientId == ID;
+
+	public override string ToString() { return "#" + ID + " " + NickName; }
+}
+
+public class Room
+{
+	public string Name;
+	public int PlayerCount;
+	public byte MaxPlayers;
+	public bool IsOpen = true;
+	public bool IsVisible = true;
+	public Hashtable CustomProperties = new Hashtable();
+}
+
+public class RoomOptions
+{
+	public byte MaxPlayers;
+	public bool IsOpen = true;
+	public bool IsVisible = true;
+	public Hashtable CustomRoomProperties;
+	public string[] CustomRoomPropertiesForLobby;
+}
+
+public class TypedLobby
+{
+	public static readonly TypedLobby Default = new TypedLobby();
+	public string Name = "";
+}

@@ -1,0 +1,29 @@
+// Stand-in for PUN's PhotonView: the network identity of a GameObject (viewID as the scene sets it) and its RPCs.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PhotonView : MonoBehaviour
+{
+	public int viewID;
+	public int ownerId; // 0: a scene object, controlled by the master client
+	public List<Component> ObservedComponents = new List<Component>();
+
+	// Out of a room this copy is on its own, so it controls its scene views.
+	public bool isMine => ownerId == 0 ? !PhotonNetwork.inRoom || PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID;
+
+	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
+	{
+		PhotonNetwork.RPC(this, methodName, target, parameters);
+	}
+
+	// Calls the [PunRPC] method of that name on every behaviour of this GameObject.
+	internal void Execute(string method, object[] args, PhotonPlayer sender)
+	{
+		if (this == null) return;
+		var info = new PhotonMessageInfo(sender, this, Time.time);
+		bool found = false;
+		foreach (var behaviour in GetComponents<MonoBehaviour>())
+			found |= RemoteCall.Invoke(behaviour, method, typeof(PunRPC), args, info);
+		if (!found) Debug.LogError("PhotonView " + viewID + " has no method \"" + method + "\" marked with [PunRPC] and taking these arguments.");
+	}
+}

@@ -1,0 +1,20 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A new player: no objects, no scenes, and an empty PlayerPrefs file of its own.</summary>
+public static class Fresh
+{
+	public static string Start()
+	{
+		Engine.Reset();
+		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
+		PlayerPrefs.FilePath = prefs;
+		return prefs;
+	}
+
+	public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
+	public static void Seconds(float s) { Frames((int)System.Math.Ceiling(s / Engine.FrameTime)); }
+}
