@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace calvaVioGames
@@ -33,9 +32,6 @@ namespace calvaVioGames
         public string notificationText = "Your gift is ready!";
         public string notificationMPText = "Your match points gift is ready!";
 
-        // Reminders scheduled by this manager, cancelled by CancelAll.
-        private List<int> scheduledIds = new List<int>();
-
         void Awake()
         {
             Instance = this;
@@ -68,14 +64,14 @@ namespace calvaVioGames
         {
             DateTime next = DateTime.Now.AddHours(rewardPeriodHours);
             writeTime(_NEXTREWARD, next);
-            scheduledIds.Add(LocalNotifications.Schedule(notificationTitle, notificationText, next));
+            LocalNotifications.Schedule(notificationTitle, notificationText, next);
         }
 
         public void ResetNextMPRewardTime()
         {
             DateTime next = DateTime.Now.AddHours(mpRewardPeriodHours);
             writeTime(_NEXTMPREWARD, next);
-            scheduledIds.Add(LocalNotifications.Schedule(notificationTitle, notificationMPText, next));
+            LocalNotifications.Schedule(notificationTitle, notificationMPText, next);
         }
 
         /// <summary>
@@ -95,13 +91,12 @@ namespace calvaVioGames
             return new int[] { minReward[tier], maxReward[tier] };
         }
 
+        /// <summary>
+        /// Cancels the pending "gift ready" reminders (the game schedules no others).
+        /// </summary>
         public void CancelAll()
         {
-            foreach (int id in scheduledIds)
-            {
-                LocalNotifications.Cancel(id);
-            }
-            scheduledIds.Clear();
+            LocalNotifications.CancelAll();
         }
 
         private DateTime readTime(string key)

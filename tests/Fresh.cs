@@ -15,6 +15,15 @@ public static class Fresh
 		return prefs;
 	}
 
+	/// <summary>A new player started at this scene through the host, as `dotnet run --project host -- SCENE`.</summary>
+	public static Player Scene(string name)
+	{
+		Start();
+		Scenes.RegisterAll();
+		Engine.LoadSceneNow(name);
+		return new Player(false);
+	}
+
 	public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 	public static void Seconds(float s) { Frames((int)System.Math.Ceiling(s / Engine.FrameTime)); }
 }

@@ -1,0 +1,31 @@
+// The start: Unity's host part. Registers the scene builders, loads the first scene, steps frames
+// and passes the typed commands (one a line on standard input) to the scripts.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string scene = "MainMenu";
+		bool realtime = false;
+		for (int i = 0; i < args.Length; i++)
+		{
+			switch (args[i])
+			{
+				case "--prefs": PlayerPrefs.FilePath = args[++i]; break;
+				case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
+				case "--realtime": realtime = true; break;
+				default: scene = args[i]; break;
+			}
+		}
+		Scenes.RegisterAll();
+		var player = new Player(realtime);
+		Engine.LoadSceneNow(scene);
+		player.Run(Console.In);
+		return 0;
+	}
+}

@@ -1,0 +1,10 @@
+// The scenes the code loads: one builder each, registered with the engine stand-in.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public static void RegisterAll()
+	{
+		Engine.RegisterScene("DemoScene", () => { });
+	}
+}
