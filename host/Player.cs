@@ -67,6 +67,10 @@ public class Player
 			case "quit": return false;
 			case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return true;
 			case "show": Show(arg); return true;
+			case "net":
+				Application.internetReachability = arg == "lan" ? NetworkReachability.ReachableViaLocalAreaNetwork
+					: arg == "carrier" ? NetworkReachability.ReachableViaCarrierDataNetwork : NetworkReachability.NotReachable;
+				return true;
 			case "key":
 				Input.PressKey(Enum.Parse<KeyCode>(arg, true));
 				Frame();
@@ -105,6 +109,8 @@ public class Player
 	static PointerEventData Pointer(GameObject go)
 	{
 		var e = new PointerEventData(EventSystem.current) { position = ScreenPoint(go.transform.position), button = PointerEventData.InputButton.Left };
+		e.pointerCurrentRaycast = new RaycastResult { gameObject = go };
+		e.pointerEnter = go;
 		Input.mousePosition = e.position;
 		return e;
 	}
@@ -139,9 +145,9 @@ public class Player
 		Wait(seconds);
 		Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
 		if (go.activeInHierarchy) Send<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
-		Send<IPointerExitHandler>(go, e, (h, d) => h.OnPointerExit(d));
 		Input.SetMouseButton(false);
 		Frame();
+		Send<IPointerExitHandler>(go, e, (h, d) => h.OnPointerExit(d));
 	}
 
 	void Drag(GameObject go, GameObject target)
@@ -185,7 +191,7 @@ public class Player
 		if (!go.activeInHierarchy) return;
 		var parts = new List<string>();
 		var text = go.GetComponent<Text>();
-		if (text != null && text.enabled) parts.Add("\"" + text.text + "\"");
+		if (text != null && text.enabled) parts.Add("\"" + text.text + "\"" + (text.color != Color.white ? " " + Colour(text.color) : ""));
 		var button = go.GetComponent<Button>();
 		if (button != null) parts.Add(button.interactable ? "[button]" : "[button, disabled]");
 		var image = go.GetComponent<Image>();
@@ -195,7 +201,11 @@ public class Player
 		var field = go.GetComponent<InputField>();
 		if (field != null) parts.Add("input \"" + field.text + "\"" + (field.isFocused ? " (focused)" : ""));
 		var sprite = go.GetComponent<SpriteRenderer>();
-		if (sprite != null && sprite.enabled && sprite.sprite != null) parts.Add("sprite " + sprite.sprite.name + " " + Colour(sprite.color));
+		if (sprite != null && sprite.enabled && sprite.sprite != null) parts.Add("sprite " + sprite.sprite.name + " " + Colour(sprite.color) + " at " + F(go.transform.position.x) + "," + F(go.transform.position.y));
+		var audio = go.GetComponent<AudioSource>();
+		if (audio != null) parts.Add("audio" + (audio.isPlaying ? " playing " + audio.clip.name : "") + (audio.mute ? " muted" : "") + (audio.lastOneShot != null ? " last effect " + audio.lastOneShot.name : ""));
+		var anim = go.GetComponent<Animator>();
+		if (anim != null && anim.enabled && anim.lastPlayed != null) parts.Add("animation " + anim.lastPlayed);
 		if (parts.Count > 0) Console.WriteLine(new string(' ', depth * 2) + go.name + ": " + string.Join(" ", parts));
 		foreach (Transform child in go.transform) ShowTree(child.gameObject, parts.Count > 0 ? depth + 1 : depth);
 	}

@@ -6,5 +6,8 @@ public static partial class Scenes
 	public static void RegisterAll()
 	{
 		Engine.RegisterScene("DemoScene", () => { });
+		Engine.RegisterScene("MainMenu", MainMenu);
+		Engine.RegisterScene("Shop", Shop);
+		Engine.RegisterScene("Cartes", Cartes);
 	}
 }

@@ -118,6 +118,7 @@ public class cartesManager : MonoBehaviour {
 			cardDetail = cardDetailFR[cardId];
 		}else if (langState =="Spanish"){
 			cardNames = cardNamesES[cardId];
+			cardIntro = cardIntroES[cardId];
 			cardInfo = cardInfoES[cardId];
 			cardDetail = cardDetailES[cardId];			
 		}else{//default 

@@ -53,6 +53,8 @@ namespace UnityEngine
 		public float volume = 1f;
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot;
+		// Play On Awake: starts the clip when the source first wakes, before the scripts' Awake on its object.
+		void Awake() { if (playOnAwake) Play(); }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }

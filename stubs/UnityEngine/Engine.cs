@@ -49,6 +49,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, timer and scene: a new player process (used between tests).</summary>
 		public static void Reset()
 		{
+			// The old process's objects read as destroyed, so scripts' static Instances left over compare equal to null.
+			foreach (var go in all) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			all.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear(); timers.Clear(); contacts.Clear();
 			while (posted.TryDequeue(out _)) { }
 			builders.Clear(); pendingScene = null; ActiveScene = ""; Frame = 0;
@@ -87,7 +89,7 @@ namespace UnityEngine
 			{
 				Time.fixedTime += FixedStep;
 				foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Message(b, "FixedUpdate");
-				foreach (var rb in Components<Rigidbody2D>()) rb.transform.position += (Vector3)(rb.velocity * FixedStep);
+				foreach (var rb in Components<Rigidbody2D>()) if (rb.gameObject.activeInHierarchy) rb.transform.position += (Vector3)(rb.velocity * FixedStep);
 				Triggers();
 			}
 			foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Message(b, "Update");

@@ -62,7 +62,6 @@ namespace UnityEngine
 				foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (rt != null && GetComponent(rt) == null) AddComponent(rt);
 			var c = (Component)Activator.CreateInstance(type, true);
-			c.name = name;
 			Attach(c);
 			if (!Engine.loading && !isAsset && activeInHierarchy) Engine.Activate(this);
 			return c;

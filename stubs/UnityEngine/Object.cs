@@ -9,7 +9,13 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name { get; set; } = "";
+		string nameField = "";
+		// A component's name is its GameObject's, as in Unity.
+		public string name
+		{
+			get => this is Component c && c.gameObject != null ? c.gameObject.name : nameField;
+			set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else nameField = value; }
+		}
 		internal bool destroyed;
 
 		public static bool operator ==(Object a, Object b)
@@ -83,7 +89,6 @@ namespace UnityEngine
 			{
 				if (c is Transform) continue;
 				var cc = (Component)Activator.CreateInstance(c.GetType(), true);
-				cc.name = c.name;
 				copy.Attach(cc);
 				map[c] = cc;
 			}
