@@ -104,7 +104,7 @@ public class Dialog : MonoBehaviour
 		}
 		else
 		{
-			gameObject.SetActive(false);
+			DialogBox.gameObject.SetActive(false);
 		}
 		HomeManager.Instance.canvasGroup.blocksRaycasts = true;
 	}
