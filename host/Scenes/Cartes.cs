@@ -45,7 +45,8 @@ public static partial class Scenes
 		cards.info = Text("CardInfo", box);
 		cards.detail = Text("CardDetail", box);
 		cards.cardValue = Text("CardPrice", box);
-		cards.buyButton = Button("BoutonAcheter", box, cards.buyCard).gameObject;
+		// The buy button buys, then closes the detail (its price and button are only set when a card is shown).
+		cards.buyButton = Button("BoutonAcheter", box, () => { cards.buyCard(); dialog.Close(); }).gameObject;
 		Button("FermerCarte", box, dialog.Close);
 	}
 
