@@ -1,5 +1,5 @@
 // Stand-in for UNET's NetworkBehaviour: the networked script's flags and start callbacks, and two helpers for
-// the game's weaver-style CallCmd/CallRpc methods. With no transport, a command or RPC runs on this same object.
+// the game's weaver-style CallCmd/CallRpc methods, sent through NetworkTransport.
 using System;
 
 namespace UnityEngine.Networking
@@ -13,7 +13,9 @@ namespace UnityEngine.Networking
 
 		public virtual void OnStartClient() { }
 		public virtual void OnStartLocalPlayer() { }
-		public virtual void OnNetworkDestroy() { } // a transport calls it when the network removes this object
+		public virtual void OnNetworkDestroy() { } // called when the network removes this object
+
+		internal uint netId; // the object's identity, assigned by the server
 
 		public virtual bool OnSerialize(NetworkWriter writer, bool initialState) { return false; }
 		public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
@@ -21,15 +23,13 @@ namespace UnityEngine.Networking
 		// Sends the [Command] method to the server's copy of this object.
 		protected void SendCommand(string method, params object[] args)
 		{
-			if (NetworkManager.transport != null) NetworkManager.transport.SendCommand(this, method, args);
-			else Call(method, typeof(CommandAttribute), args);
+			NetworkTransport.SendCommand(this, method, args);
 		}
 
 		// Sends the [ClientRpc] method to this object on every client.
 		protected void SendRPC(string method, params object[] args)
 		{
-			if (NetworkManager.transport != null) NetworkManager.transport.SendRpc(this, method, args);
-			else Call(method, typeof(ClientRpcAttribute), args);
+			NetworkTransport.SendRpc(this, method, args);
 		}
 
 		// Runs a received command or RPC on this object.

@@ -1,5 +1,5 @@
-// Stand-in for UNET's NetworkDiscovery: the host advertises broadcastData, clients listen for it. No transport
-// yet: the state changes (hostId, running, isServer, isClient) happen, but nothing is sent or received.
+// Stand-in for UNET's NetworkDiscovery: a server sends broadcastData every broadcastInterval ms by UDP to
+// NetworkTransport.Address:broadcastPort; a client listens there and gets OnReceivedBroadcast on the main thread.
 namespace UnityEngine.Networking
 {
 	public class NetworkDiscovery : MonoBehaviour
@@ -24,26 +24,29 @@ namespace UnityEngine.Networking
 		public bool StartAsServer()
 		{
 			if (hostId == -1 || running) return false;
+			if (!NetworkTransport.StartAdvertising(this)) return false;
 			running = isServer = true;
-			if (NetworkManager.transport != null) NetworkManager.transport.StartBroadcast(this);
 			return true;
 		}
 
 		public bool StartAsClient()
 		{
 			if (hostId == -1 || running) return false;
+			if (!NetworkTransport.StartListening(this)) return false;
 			running = isClient = true;
-			if (NetworkManager.transport != null) NetworkManager.transport.StartBroadcast(this);
 			return true;
 		}
 
 		public void StopBroadcast()
 		{
 			if (hostId == -1) return;
-			if (running && NetworkManager.transport != null) NetworkManager.transport.StopBroadcast(this);
+			NetworkTransport.StopBeacon(this);
 			running = isServer = isClient = false;
 			hostId = -1;
 		}
+
+		// Its sockets close with the object.
+		void OnDestroy() { StopBroadcast(); }
 
 		// Called on the main thread with each broadcast a client receives.
 		public virtual void OnReceivedBroadcast(string fromAddress, string data) { }

@@ -1,29 +1,10 @@
 // Stand-in for UNET's NetworkManager: the singleton (set in Awake, kept across scene loads), address, port,
-// connection limit and player prefab, and host/client start and stop as state changes that call the matching
-// callbacks. No transport yet (a loopback one comes later, through IUnetTransport): with none, no socket is
-// opened, no connection is made and no player is spawned.
+// connection limit and player prefab; StartHost (a server on networkPort plus a local client), StartClient
+// (connects to networkAddress:networkPort), the stops and Shutdown, over NetworkTransport, with the callbacks.
 namespace UnityEngine.Networking
 {
-	// What a transport does for the UNET stand-in. It raises the connection callbacks (OnServerDisconnect,
-	// OnClientDisconnect), spawns the player objects and runs received messages on the main thread (Engine.Post).
-	internal interface IUnetTransport
-	{
-		void StartServer(NetworkManager manager); // listen on networkPort and connect the host's local client
-		void StartClient(NetworkManager manager); // connect to networkAddress:networkPort
-		void StopServer(NetworkManager manager);
-		void StopClient(NetworkManager manager);
-		void Shutdown();
-		void StartBroadcast(NetworkDiscovery discovery);
-		void StopBroadcast(NetworkDiscovery discovery);
-		void SendCommand(NetworkBehaviour target, string method, object[] args);
-		void SendRpc(NetworkBehaviour target, string method, object[] args);
-	}
-
 	public class NetworkManager : MonoBehaviour
 	{
-#pragma warning disable CS0649 // set by a transport
-		internal static IUnetTransport transport;
-#pragma warning restore CS0649
 		public static NetworkManager singleton;
 
 		public bool dontDestroyOnLoad = true;
@@ -44,17 +25,17 @@ namespace UnityEngine.Networking
 		public void StartHost()
 		{
 			if (serverActive || clientActive) return;
+			if (!NetworkTransport.StartServer(this)) return;
 			serverActive = clientActive = true;
 			NetworkServer.active = true;
-			if (transport != null) transport.StartServer(this);
 			OnStartHost();
 		}
 
 		public void StartClient()
 		{
 			if (clientActive) return;
+			NetworkTransport.StartClient(this);
 			clientActive = true;
-			if (transport != null) transport.StartClient(this);
 		}
 
 		public void StopHost()
@@ -63,7 +44,7 @@ namespace UnityEngine.Networking
 			OnStopHost();
 			serverActive = false;
 			NetworkServer.active = false;
-			if (transport != null) transport.StopServer(this);
+			NetworkTransport.StopServer();
 			StopClient();
 		}
 
@@ -72,13 +53,13 @@ namespace UnityEngine.Networking
 			if (!clientActive) return;
 			OnStopClient();
 			clientActive = false;
-			if (transport != null) transport.StopClient(this);
+			NetworkTransport.StopClient();
 		}
 
-		// Drops the whole network layer at once, without callbacks.
+		// Drops the whole network layer at once (sockets and discovery), without callbacks.
 		public static void Shutdown()
 		{
-			if (transport != null) transport.Shutdown();
+			NetworkTransport.Shutdown();
 			NetworkServer.active = false;
 			if (singleton != null) singleton.serverActive = singleton.clientActive = false;
 		}

@@ -7,12 +7,10 @@ namespace UnityEngine.Networking
 	{
 		public static bool active { get; internal set; }
 
-		// Destroys the player objects spawned for that connection.
+		// Removes the player objects spawned for that connection, here and on the other clients.
 		public static void DestroyPlayersForConnection(NetworkConnection conn)
 		{
-			foreach (var player in conn.players)
-				if (player != null) Object.Destroy(player);
-			conn.players.Clear();
+			NetworkTransport.DestroyPlayers(conn);
 		}
 	}
 
