@@ -10,6 +10,8 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		// A copy started only to run the relay standing in for the Photon cloud.
+		if (args.Length == 2 && args[0] == "--photon-relay") return PhotonRelay.Run(int.Parse(args[1]));
 		string scene = "MainMenu";
 		bool realtime = false;
 		for (int i = 0; i < args.Length; i++)
@@ -19,6 +21,7 @@ public static class Program
 				case "--prefs": PlayerPrefs.FilePath = args[++i]; break;
 				case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
 				case "--realtime": realtime = true; break;
+				case "--photon-port": PhotonRelay.Port = int.Parse(args[++i]); break;
 				default: scene = args[i]; break;
 			}
 		}

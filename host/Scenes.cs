@@ -9,5 +9,6 @@ public static partial class Scenes
 		Engine.RegisterScene("MainMenu", MainMenu);
 		Engine.RegisterScene("Shop", Shop);
 		Engine.RegisterScene("Cartes", Cartes);
+		Engine.RegisterScene("prematch", Prematch);
 	}
 }

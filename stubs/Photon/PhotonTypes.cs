@@ -1,6 +1,7 @@
 // Stand-in for PUN's small types: PhotonTargets, PunRPC, PhotonMessageInfo, PhotonPlayer, CloudRegionCode,
 // Room, RoomOptions and TypedLobby.
 using System;
+using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
 public enum PhotonTargets { All, Others, MasterClient }
@@ -49,6 +50,7 @@ public class Room
 	public bool IsOpen = true;
 	public bool IsVisible = true;
 	public Hashtable CustomProperties = new Hashtable();
+	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 }
 
 public class RoomOptions

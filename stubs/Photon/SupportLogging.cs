@@ -14,7 +14,8 @@ public class SupportLogging : MonoBehaviour
 	public void LogStats()
 	{
 		Debug.Log("SupportLogger traffic: connected " + PhotonNetwork.connected + ", in room " + PhotonNetwork.inRoom
-			+ ", RPCs sent " + PhotonNetwork.rpcsSent + ", received " + PhotonNetwork.rpcsReceived);
+			+ ", out " + PhotonNetwork.messagesOut + " messages (" + PhotonNetwork.bytesOut + " bytes), in " + PhotonNetwork.messagesIn
+			+ " messages (" + PhotonNetwork.bytesIn + " bytes), RPCs sent " + PhotonNetwork.rpcsSent + ", received " + PhotonNetwork.rpcsReceived);
 	}
 
 	void OnConnectedToMaster() { Debug.Log("SupportLogger OnConnectedToMaster(), region " + PhotonNetwork.region + ", version " + PhotonNetwork.gameVersion); }

@@ -1,0 +1,176 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The online search (prematch) through a relay of this test run's own.</summary>
+public class OnlineTests : IDisposable
+{
+	static readonly int port = FreePort();
+
+	static int FreePort()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int free = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return free;
+	}
+
+	public OnlineTests()
+	{
+		PhotonNetwork.Disconnect();
+		PhotonRelay.Port = port;
+		PhotonRelay.Program = typeof(Program).Assembly.Location;
+	}
+
+	public void Dispose() { PhotonNetwork.Disconnect(); }
+
+	/// <summary>Frames paced to the wall clock until the condition holds: the relay answers between frames.</summary>
+	static void Until(Func<bool> condition, double seconds = 15)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!condition())
+		{
+			Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
+			Engine.Step();
+			Thread.Sleep(20);
+		}
+	}
+
+	static matchmacking Search => matchmacking.m_Instance;
+	static bool On(string button) { return GameObject.Find(button).GetComponent<Button>().interactable; }
+	static string Slot(JoinBattle jb, int i) { return jb.img[i].sprite.name; }
+
+	/// <summary>Prematch, connected, after a click on the battle button: alone in the room it opened.</summary>
+	static Player Searching()
+	{
+		var player = Fresh.Scene("prematch");
+		Until(() => PhotonNetwork.connected);
+		player.Command("click BtnBattle");
+		Until(() => PhotonNetwork.inRoom);
+		return player;
+	}
+
+	/// <summary>The accept panel shown as the full-room step shows it, this copy being the master.</summary>
+	static JoinBattle AcceptStep(out Player player)
+	{
+		player = Searching();
+		var jb = Search.joinBattle;
+		jb.NbrJoinMax = 2;
+		Search.SearchForAGame.SetActive(false);
+		jb.gameObject.SetActive(true);
+		return jb;
+	}
+
+	/// <summary>Another copy of the program in prematch, given its commands (--realtime, its own prefs).</summary>
+	sealed class OtherCopy : IDisposable
+	{
+		readonly Process process;
+		readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
+
+		public OtherCopy(string commands)
+		{
+			var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+			{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+			foreach (var a in new[] { typeof(Program).Assembly.Location, "--realtime", "--prefs", prefs, "--photon-port", port.ToString(), "prematch" })
+				start.ArgumentList.Add(a);
+			process = Process.Start(start);
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
+			process.StandardInput.Write(commands);
+			process.StandardInput.Flush();
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+			process.Dispose();
+			File.Delete(prefs);
+		}
+	}
+
+	// ---- connect and search ----
+
+	[Fact]
+	public void PrematchConnectsToEuAfterOneSecondThenEnablesTheBattleButton()
+	{
+		var player = Fresh.Scene("prematch");
+		player.Wait(0.9f);
+		Assert.Null(GameObject.Find("BtnBattle"));
+		Until(() => PhotonNetwork.connected);
+		Assert.Equal("Connected to Region : EU", GameObject.Find("RegionText").GetComponent<Text>().text);
+		Assert.True(On("BtnBattle"));
+		Assert.Null(GameObject.Find("ButtonBack"));
+	}
+
+	// ---- matchmacking ----
+
+	[Fact]
+	public void SearchOpensARoomForTwoWithTheGamesPropertiesThatAnotherCopyFills()
+	{
+		Searching();
+		var room = PhotonNetwork.room;
+		Assert.Equal((2, 0, 2), ((int)room.CustomProperties[RoomProperty.SearchPlayers], (int)room.CustomProperties[RoomProperty.Map], (int)room.MaxPlayers));
+		Assert.True(Search.Roomcreate);
+		Assert.False(Search.Roomisfull);
+		Assert.Null(GameObject.Find("JoinBattle"));
+
+		using (new OtherCopy("wait 2.5\nclick BtnBattle\nwait 30\n"))
+		{
+			Until(() => Search.Roomisfull, 30);
+			Assert.Equal((2, 2), (PhotonNetwork.room.PlayerCount, Search.joinBattle.NbrJoinMax));
+			Assert.True(Search.joinBattle.gameObject.activeSelf);
+			Assert.False(Search.SearchForAGame.activeSelf);
+		}
+	}
+
+	// ---- JoinBattle ----
+
+	[Fact]
+	public void AcceptStepLoadsTheGameOnceBothAcceptancesAreCounted()
+	{
+		var jb = AcceptStep(out var player);
+		player.Wait(1.1f);
+		Assert.Equal((1, "joinAccept", "joinWait"), (jb.NbrJoin, Slot(jb, 0), Slot(jb, 1)));
+		Assert.InRange(jb.ProgressBar.GetComponent<Image>().fillAmount, 0.95f, 0.99f);
+
+		jb.AcceptMaster(); // the other copy's acceptance reaching the master
+		Assert.Equal((2, "joinAccept"), (jb.NbrJoin, Slot(jb, 1)));
+		player.Wait(0.6f);
+		Assert.Equal("onlineMultiGame", Engine.ActiveScene);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void RefusalOrTimeoutMarksTheSlotsThenResetsTheSearchAndLeaves(bool refuse)
+	{
+		var jb = AcceptStep(out var player);
+		if (refuse)
+		{
+			player.Command("click BtnRefus");
+			Assert.Equal(("joinRefuse", "joinWait"), (Slot(jb, 0), Slot(jb, 1)));
+		}
+		else
+		{
+			player.Wait(45.2f);
+			Assert.Equal(("joinRefuse", "joinRefuse"), (Slot(jb, 0), Slot(jb, 1)));
+		}
+		Assert.False(jb.BtnRefus.activeSelf || jb.BtnAccept.activeSelf);
+		Assert.True(PhotonNetwork.inRoom);
+
+		player.Wait(2.1f);
+		Assert.Equal(("joinWait", "joinWait", 0, 20f), (Slot(jb, 0), Slot(jb, 1), jb.NbrJoin, jb.temps));
+		Assert.False(jb.gameObject.activeSelf);
+		Assert.True(Search.SearchForAGame.activeSelf);
+		Assert.False(PhotonNetwork.inRoom || Search.Roomisfull);
+		Assert.Equal("prematch", Engine.ActiveScene);
+	}
+}
