@@ -10,5 +10,6 @@ public static partial class Scenes
 		Engine.RegisterScene("Shop", Shop);
 		Engine.RegisterScene("Cartes", Cartes);
 		Engine.RegisterScene("prematch", Prematch);
+		Engine.RegisterScene("SoloGame", SoloGame);
 	}
 }

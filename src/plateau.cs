@@ -108,10 +108,16 @@ public class plateau : GamePlateauManager
                 radar.SetActive(false);
                 radarJ1.SetActive(true);
 
-                // The computer plays its turn until its shot count is reached.
+                // The computer plays its turn until its shot count is reached, but never while its
+                // air strike is still passing (a unit destroyed on the way makes the state Playing
+                // before the strike's last shot).
                 if (nombreDeCoupsJoues < nombreDeCoups)
                 {
-                    IaPlayer.Instance.playTurn();
+                    if (!IsInvoking("launchAirStrike"))
+                    {
+                        forgetUnshotTiles();
+                        IaPlayer.Instance.playTurn();
+                    }
                 }
                 else
                 {
@@ -120,6 +126,16 @@ public class plateau : GamePlateauManager
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// IaPlayer marks each square it aims at as used. A square aimed at for a card that does not
+    /// shoot it (scouts, drone, missile) or whose shot a defence card stopped was never shot: it is
+    /// given back, so the computer can still find every unit and always has a square left.
+    /// </summary>
+    void forgetUnshotTiles()
+    {
+        IaPlayer.Instance.usedTiles.RemoveAll(i => i >= 0 && !cellsListJ1[plateauTiles[i]].Attacked);
     }
 
     public override void checkUnitState()
@@ -293,6 +309,12 @@ public class plateau : GamePlateauManager
         // The player shoots at the Joueur2 grid and the computer at the Joueur1 grid; a tap on the
         // other grid is no shot.
         if (tile.GetComponent<abCase>().joueur2 != (playerTurn == playerTurnEnum.playerOne))
+        {
+            return;
+        }
+
+        // No other shot while an air strike (cards 5, 7 and 13) is still passing over the board.
+        if (IsInvoking("launchAirStrike"))
         {
             return;
         }

@@ -136,6 +136,8 @@ namespace UnityEngine
 
 		internal static void Deactivate(GameObject go)
 		{
+			// Its colliders leave the physics world: touching again after re-activation is a new Enter.
+			contacts.RemoveWhere(p => p.Item1.gameObject == go || p.Item2.gameObject == go);
 			foreach (var c in go.components.ToList())
 				if (c is Behaviour b)
 				{
