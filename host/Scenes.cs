@@ -11,5 +11,8 @@ public static partial class Scenes
 		Engine.RegisterScene("Cartes", Cartes);
 		Engine.RegisterScene("prematch", Prematch);
 		Engine.RegisterScene("SoloGame", SoloGame);
+		Engine.RegisterScene("localMultiGame", LocalMultiGame);
+		Engine.RegisterScene("restartintermediate", RestartIntermediate);
+		Engine.RegisterScene("onlineMultiGame", OnlineMulti);
 	}
 }

@@ -313,13 +313,7 @@ public class plateau : GamePlateauManager
             return;
         }
 
-        // No other shot while an air strike (cards 5, 7 and 13) is still passing over the board.
-        if (IsInvoking("launchAirStrike"))
-        {
-            return;
-        }
-
-        if (treatingAttack)
+        if (busy())
         {
             // The computer's next shot waits for the last one to be resolved, as netAttackCase
             // does; a tap meanwhile is dropped, as in oNetplateau.
@@ -333,13 +327,25 @@ public class plateau : GamePlateauManager
         resolveAttack(tile);
     }
 
+    /// <summary>
+    /// A shot is still being resolved: its tile not released yet, a shell still in the air (card 1
+    /// frees the turn before its shell lands) or an air strike (cards 5, 7 and 13) still passing.
+    /// </summary>
+    bool busy()
+    {
+        return treatingAttack || IsInvoking("launchAirStrike")
+            || depart_j1.GetComponentInChildren<Projectile>() != null
+            || depart_j2.GetComponentInChildren<Projectile>() != null;
+    }
+
     IEnumerator attackWhenFree(GameObject tile)
     {
-        while (treatingAttack)
+        while (busy())
         {
             yield return new WaitForSeconds(0.2f);
         }
-        resolveAttack(tile);
+        // Checked again: the turn may have passed meanwhile.
+        AttackCase(tile);
     }
 
     public override void internAttackCase(GameObject tile)

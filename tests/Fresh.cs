@@ -7,11 +7,14 @@ using Xunit;
 /// <summary>A new player: no objects, no scenes, and an empty PlayerPrefs file of its own.</summary>
 public static class Fresh
 {
+	static string last;
+
 	public static string Start()
 	{
 		Engine.Reset();
+		if (last != null) File.Delete(last);
 		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
-		PlayerPrefs.FilePath = prefs;
+		PlayerPrefs.FilePath = last = prefs;
 		return prefs;
 	}
 

@@ -74,8 +74,9 @@ public class OnlineTests : IDisposable
 		readonly Process process;
 		readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
 
-		public OtherCopy(string commands)
+		public OtherCopy(string commands, string prefsJson = null)
 		{
+			if (prefsJson != null) File.WriteAllText(prefs, prefsJson);
 			var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
 			{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
 			foreach (var a in new[] { typeof(Program).Assembly.Location, "--realtime", "--prefs", prefs, "--photon-port", port.ToString(), "prematch" })
@@ -172,5 +173,42 @@ public class OnlineTests : IDisposable
 		Assert.True(Search.SearchForAGame.activeSelf);
 		Assert.False(PhotonNetwork.inRoom || Search.Roomisfull);
 		Assert.Equal("prematch", Engine.ActiveScene);
+	}
+
+	// ---- oNetPlayer: the other copy's calls arriving at this copy's board ----
+
+	[Fact]
+	public void TheOtherCopysCallsArriveAtThisCopysBoard()
+	{
+		var player = Searching(); // this copy opens the room: the master, who draws who begins
+		PlayerPrefs.SetString("dicoUnits", OnlineGameTests.Units);
+		PlayerPrefs.SetString("dicoCells", OnlineGameTests.Cells);
+		PlayerPrefs.SetString("dicoOrientation", "0|0|0|0|0|0");
+		string prefs = "{\"aBUserNkName\":\"Bob\",\"dicoUnits\":\"" + OnlineGameTests.Units + "\",\"dicoCells\":\"" + OnlineGameTests.Cells + "\",\"dicoOrientation\":\"0|0|0|0|0|0\"}";
+		using (new OtherCopy("wait 2.5\nclick BtnBattle\nwait 8\nclick BoutonRecup\nwait 1\nclick BoutonStart\nwait 12\ntap K1Q1\nwait 3\n"
+			+ "click BoutonRetour\nclick BoutonQuitterPartie\nwait 30\n", prefs))
+		{
+			Until(() => oNetplateau.Instance != null && oNetplateau.Instance.cellsListJ2.Count == 81, 30); // both in the game
+			var board = oNetplateau.Instance;
+			Assert.True(board.isHostLocalPlayer);
+			Until(() => board.oppNickName == "Bob"); // CmdSendPlayerInfo: SetOpponent
+			player.Command("click BoutonRecup");
+			player.Wait(1f);
+			player.Command("click BoutonStart");
+			Until(() => board.remoteUnitsOK, 20); // CmdSendUnitPlacement: OpponentPlacementUnits, R/C read as K/Q
+			Assert.Equal(GameObject.Find("K8Q5").transform.position.x, GameObject.Find("CANNON_2d").transform.position.x);
+			Assert.True(Build.Get<float>(board, "p2IsAlive") < 20f); // CmdChkPlayerStatus answered: P2SayHeIsAlive
+
+			Until(() => board.gameState == gameStateEnum.Playing || board.playerTurn == playerTurnEnum.playerTwo);
+			if (board.playerTurn == playerTurnEnum.playerOne)
+			{
+				Until(() => board.movingCamIncremt > 12);
+				player.Command("tap K9Q9"); // a miss hands the turn over
+			}
+			var square = GameObject.Find("R1C1").GetComponent<abCase>();
+			Until(() => square.Attacked, 20); // CmdSendAttackCell: netAttackCase, K/Q read as R/C
+			Until(() => GameObject.Find("VBL_1d").GetComponent<abUnits>().IsDestroyed);
+			Until(() => !Build.Get<GameObject>(board, "boutonRevanche").activeSelf, 10); // CmdHasLeftRoom: oppHasLeft
+		}
 	}
 }

@@ -14,7 +14,9 @@ public static partial class Scenes
 	/// <summary>What the board builder made that a scene may wire further.</summary>
 	public class BoardParts
 	{
-		public GameObject canvas, endGame, boutonRevanche, boutonHome;
+		public GameObject canvas, endGame, boutonHome;
+		/// <summary>The end screen's revanche button, left for the scene to wire.</summary>
+		public GameObject boutonRevanche;
 		public GameInterfaceManager gameInterface;
 		public cartesManager cards;
 	}
@@ -22,7 +24,7 @@ public static partial class Scenes
 	// Tiles 1 unit apart on the isometric grid (plateau.Plateaux). Tile colliders are wide so that a unit
 	// dragged in the host's five steps already touches its target at the fourth (Enter there, Stay at the
 	// fifth, where the fit is checked); units keep a small trigger around their centre square, so that
-	// only the board limits (a ring of boxes one square outside each grid) touch a unit whose centre is
+	// only the board limits (a ring of boxes one square outside the grid) touch a unit whose centre is
 	// off the board, never one placed on it.
 	static readonly Vector2 TileCollider = new Vector2(6f, 4.4f);
 	static readonly Vector2[] UnitCollider = { new Vector2(-0.4f, -0.3f), new Vector2(0.4f, -0.3f), new Vector2(0.4f, 0.3f), new Vector2(-0.4f, 0.3f) };
@@ -217,7 +219,7 @@ public static partial class Scenes
 		gim.BoardOccupied = RecapTile("recapOccupied");
 		gim.BoardHit = RecapTile("recapHit");
 		gim.BoardAttacked = RecapTile("recapAttacked");
-		parts.boutonRevanche = Button("BoutonRevanche", end, gim.revanche).gameObject;
+		parts.boutonRevanche = Button("BoutonRevanche", end, null).gameObject;
 		parts.boutonHome = Button("BoutonHome", end, ByName(board, "retrouMenu")).gameObject;
 
 		RankPanel(canvas);
@@ -254,14 +256,18 @@ public static partial class Scenes
 		return m == null ? null : () => m.Invoke(target, null);
 	}
 
-	/// <summary>The limits of a grid: boxes on the ring of squares just outside it, all named as the limit.</summary>
+	/// <summary>
+	/// The limits of a grid: boxes on the ring of squares just outside it, all named as the limit. Only
+	/// the player's own grid, where units are dragged, gets the whole ring; the other grid's units are
+	/// put on its squares by code, so its limit is the one box at its top corner.
+	/// </summary>
 	static GameObject Limits(string name, bool joueur2)
 	{
 		var limit = Obj(name, null, SquarePos(0, 0, joueur2));
 		for (int row = 0; row <= 10; row++)
 			for (int col = 0; col <= 10; col++)
 			{
-				if (row > 0 && row < 10 && col > 0 && col < 10) continue;
+				if (row > 0 && row < 10 && col > 0 && col < 10 || joueur2 && row + col > 0) continue;
 				var box = row == 0 && col == 0 ? limit : Obj(name, limit);
 				box.transform.position = SquarePos(row, col, joueur2);
 				Add<BoxCollider2D>(box).size = new Vector2(1f, 0.9f);

@@ -12,6 +12,7 @@ public static partial class Scenes
 		var pl = Add<plateau>(Obj("plateau"));
 		var parts = Board(pl, typeof(Projectile));
 		pl.oppNickName = "Computer";
+		parts.boutonRevanche.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(parts.gameInterface.revanche);
 		pl.player2Img.GetComponent<UnityEngine.UI.Image>().sprite = Sprite("avatarIA");
 
 		var ia = Add<IaPlayer>(Obj("IaPlayer"));
