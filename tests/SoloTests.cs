@@ -228,7 +228,7 @@ public class SoloTests
 	public void QuittingAGameCostsItsXpAtTheNextHomeStart()
 	{
 		var player = Solo("1", () => Score.AddExper(100));
-		Begin(player, restore: false);
+		Begin(player);
 		player.Command("click BoutonRetour");
 		Assert.True(Open("DialogQuitGame"));
 		Assert.Equal("20", T("XpLoseAmount"));
