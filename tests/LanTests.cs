@@ -120,7 +120,7 @@ public class LanTests : IDisposable
 		Until(() => np.gameState == gameStateEnum.Playing && np.playerTurn == playerTurnEnum.playerOne && !np.treatingAttack && np.movingCamIncremt > 12);
 		player.Command("tap " + square);
 		Until(() => Tile(square).Attacked && !np.treatingAttack);
-		Pause(0.5);
+		Pause(1.0);
 	}
 
 	/// <summary>The other copy misses if it has the turn, then this one destroys the whole enemy layout.</summary>
