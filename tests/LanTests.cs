@@ -126,7 +126,7 @@ public class LanTests : IDisposable
 	/// <summary>The other copy misses if it has the turn, then this one destroys the whole enemy layout.</summary>
 	void Win(OtherCopy other, netplateau np)
 	{
-		if (np.playerTurn == playerTurnEnum.playerTwo) other.Send("wait 2;tap K9Q9");
+		if (np.playerTurn == playerTurnEnum.playerTwo) other.Send("wait 2;tap K9Q9;wait 3;tap K8Q9"); // the second only if the first came before its turn
 		foreach (var square in Covered) Shoot(np, Enemy(square));
 		Until(() => DialogWinLose.Instance.isVisible);
 	}
