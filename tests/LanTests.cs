@@ -175,6 +175,11 @@ public class LanTests : IDisposable
 	{
 		using var other = Connected(out var np);
 		BothStart(other, np);
+		if (np.playerTurn == playerTurnEnum.playerOne)
+		{
+			Shoot(np, "K9Q9");
+			Until(() => np.playerTurn == playerTurnEnum.playerTwo);
+		}
 		Win(other, np);
 		player.Command("click DialogWinLoseClose");
 		player.Command("click BoutonRevanche");
