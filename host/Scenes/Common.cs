@@ -55,6 +55,18 @@ public static partial class Scenes
 		return rc;
 	}
 
+	/// <summary>The dialog telling that the other player has left, closing on the board's win by disconnection.</summary>
+	public static void HasLeft(GameObject canvas, GamePlateauManager board)
+	{
+		var leftGo = Obj("DialogHasLeft", canvas);
+		var left = Add<DialogHasLeft>(leftGo);
+		left.DialogBox = Obj("DialogBox", leftGo, false);
+		Add<Animator>(left.DialogBox);
+		left.gameManager = board;
+		Text("DialogHasLeftText", left.DialogBox, "Your opponent has left the game.");
+		Button("DialogHasLeftClose", left.DialogBox, left.Close);
+	}
+
 	/// <summary>A dialog: its object stays active, its DialogBox (with an Animator) is hidden until shown.</summary>
 	public static T Dialog<T>(string name, GameObject canvas, out GameObject box) where T : Dialog
 	{

@@ -54,13 +54,7 @@ public static partial class Scenes
 		Text("DialogWaitingForOppText", wait.DialogBox, "Waiting for your opponent");
 		wait.dots = Text("DialogWaitingForOppDots", wait.DialogBox);
 
-		var leftGo = Obj("DialogHasLeft", canvas);
-		var left = Add<DialogHasLeft>(leftGo);
-		left.DialogBox = Obj("DialogBox", leftGo, false);
-		Add<Animator>(left.DialogBox);
-		left.gameManager = np;
-		Text("DialogHasLeftText", left.DialogBox, "Your opponent has left the game.");
-		Button("DialogHasLeftClose", left.DialogBox, left.Close);
+		HasLeft(canvas, np);
 	}
 
 	/// <summary>Between two LAN games: Interlude drops the network and loads localMultiGame again.</summary>

@@ -36,12 +36,6 @@ public static partial class Scenes
 		var back = Add<ReturnMainScene>(Obj("ReturnMainScene"));
 		Button("DialogWaitingForOppCancel", wait.DialogBox, back.BackMain);
 
-		var leftGo = Obj("DialogHasLeft", canvas);
-		var left = Add<DialogHasLeft>(leftGo);
-		left.DialogBox = Obj("DialogBox", leftGo, false);
-		Add<Animator>(left.DialogBox);
-		left.gameManager = on;
-		Text("DialogHasLeftText", left.DialogBox, "Your opponent has left the game.");
-		Button("DialogHasLeftClose", left.DialogBox, left.Close);
+		HasLeft(canvas, on);
 	}
 }
