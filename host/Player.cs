@@ -84,7 +84,7 @@ public class Player
 				var button = go.GetComponent<Button>();
 				if (button == null) Console.WriteLine(arg + " is not a button");
 				else if (!button.interactable || !button.enabled) Console.WriteLine(arg + " is not interactable");
-				else button.onClick.Invoke();
+				else Safe(button.onClick.Invoke);
 				Frame();
 				break;
 			case "tap": Press(go, 0f); break;
@@ -97,8 +97,7 @@ public class Player
 			case "type":
 				var field = go.GetComponent<InputField>();
 				if (field == null) { Console.WriteLine(arg + " is not an input field"); break; }
-				field.ActivateInputField();
-				field.text = line.Substring(line.IndexOf(arg, StringComparison.Ordinal) + arg.Length).Trim();
+				Safe(() => { field.ActivateInputField(); field.text = line.Substring(line.IndexOf(arg, StringComparison.Ordinal) + arg.Length).Trim(); });
 				Frame();
 				break;
 			default: Console.WriteLine("unknown command " + w[0]); break;
@@ -121,6 +120,13 @@ public class Player
 		return cam != null ? cam.WorldToScreenPoint(world) : world;
 	}
 
+	/// <summary>Runs a handler; what it throws is logged and play goes on, as in Unity.</summary>
+	static void Safe(Action handler)
+	{
+		try { handler(); }
+		catch (Exception e) { UnityEngine.Debug.LogException(e); }
+	}
+
 	/// <summary>Calls the handler on the first object up from go that has one, as Unity's event system does.</summary>
 	static GameObject Send<T>(GameObject go, PointerEventData e, Action<T, PointerEventData> call)
 	{
@@ -128,7 +134,7 @@ public class Player
 		{
 			var handlers = t.gameObject.GetComponents<T>();
 			if (handlers.Length == 0) continue;
-			foreach (var h in handlers) if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h, e);
+			foreach (var h in handlers) if (!(h is Behaviour b) || b.isActiveAndEnabled) Safe(() => call(h, e));
 			return t.gameObject;
 		}
 		return null;
@@ -139,7 +145,7 @@ public class Player
 		var e = Pointer(go);
 		Send<IPointerEnterHandler>(go, e, (h, d) => h.OnPointerEnter(d));
 		e.pointerPress = Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
-		go.GetComponent<abCase>()?.mouseDownAction();
+		Safe(() => go.GetComponent<abCase>()?.mouseDownAction());
 		Input.SetMouseButton(true);
 		Frame();
 		Wait(seconds);
@@ -168,6 +174,7 @@ public class Player
 			Send<IDragHandler>(e.pointerDrag, e, (h, d) => h.OnDrag(d));
 			Frame();
 		}
+		Wait(0.1f);   // the finger rests on the target a moment before it lifts
 		Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
 		Send<IDropHandler>(e.pointerDrag, e, (h, d) => h.OnDrop(d));
 		Send<IEndDragHandler>(e.pointerDrag, e, (h, d) => h.OnEndDrag(d));

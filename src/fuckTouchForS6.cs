@@ -57,7 +57,7 @@ public class fuckTouchForS6 : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 
       if (whatToCall == "seeRank")
       {
-        DialogRanks.Instance.Show();
+        HomeManager.Instance.seeRank();
       }
 
       if (whatToCall == "Shop")

@@ -1,5 +1,5 @@
+using System.Globalization;
 using System.Linq;
-using Lean.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -74,19 +74,19 @@ public class CartesTests
 	}
 
 	[Theory]
-	[InlineData("French", "Carte 2", "Intro FR 2")]
-	[InlineData("Spanish", "Carta 2", "Intro ES 2")]
-	[InlineData("German", "Card 2", "Intro EN 2")]
-	public void DetailIsInTheCurrentLanguage(string language, string name, string intro)
+	[InlineData("fr-FR", "Carte 2", "Intro FR 2")]
+	[InlineData("es-ES", "Carta 2", "Intro ES 2")]
+	[InlineData("de-DE", "Card 2", "Intro EN 2")]
+	public void DetailIsInTheDevicesLanguage(string culture, string name, string intro)
 	{
-		var player = OpenCartes();
+		var device = CultureInfo.CurrentUICulture;
 		try
 		{
-			LeanLocalization.CurrentLanguage = language;
-			Fresh.Frames(1);
+			CultureInfo.CurrentUICulture = new CultureInfo(culture);
+			var player = OpenCartes();
 			player.Command("click Card1");
 			Assert.Equal((name, intro), (Field("CardName").text, Field("CardIntro").text));
 		}
-		finally { LeanLocalization.CurrentLanguage = "English"; }
+		finally { CultureInfo.CurrentUICulture = device; }
 	}
 }

@@ -121,12 +121,12 @@ public class HomeTests
 	public void RanksDialogShowsTheSixRewardRanges()
 	{
 		var player = Home();
-		player.Command("click BoutonRangs");
+		player.Command("tap RankLevel");
 		Assert.True(Open("DialogRanks"));
 		Assert.Equal(new[] { "20 - 50", "40 - 80", "60 - 120", "80 - 160", "100 - 200", "150 - 300" }, Enumerable.Range(0, 6).Select(i => T("RankReward" + i)));
 		player.Command("click DialogRanksClose");
 		Assert.False(Open("DialogRanks"));
-		player.Command("tap RankLevel");
+		player.Command("click BoutonRangs");
 		Assert.True(Open("DialogRanks"));
 	}
 

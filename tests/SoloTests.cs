@@ -71,15 +71,18 @@ public class SoloTests
 	public void UnitsDraggedOntoTheBoardFitOrGoBackAndTurnWhenTapped()
 	{
 		var player = Solo("0");
-		Vector2 cannonStand = At("CANNON_1d"), rlStand = At("RL_1d");
+		Vector2 cannonStand = At("CANNON_1d"), rlStand = At("RL_1d"), vblStand = At("VBL_1d");
 		player.Command("drag TANK_1d R7C3");
 		Assert.Equal(At("R7C3") + new Vector2(0, 0.15f), At("TANK_1d"));
 		Assert.Equal("R7C2 R7C3 R7C4", Cells("TANK_1d"));
 
 		player.Command("drag CANNON_1d R7C5");   // its front square is the tank's
 		player.Command("drag RL_1d R4C9");       // its back square is off the board
-		Assert.Equal((cannonStand, rlStand), (At("CANNON_1d"), At("RL_1d")));
-		Assert.False(U("CANNON_1d").positioned || U("RL_1d").positioned);
+		player.Command("drag VBL_1d limitBoundaries_j1");   // off the board
+		player.Command("drag TANK_1d depart_j1");
+		Assert.Equal((cannonStand, rlStand, vblStand), (At("CANNON_1d"), At("RL_1d"), At("VBL_1d")));
+		Assert.False(U("CANNON_1d").positioned || U("RL_1d").positioned || U("VBL_1d").positioned);
+		Assert.Equal(At("R7C3") + new Vector2(0, 0.15f), At("TANK_1d"));
 
 		player.Command("tap TANK_1d");
 		player.Wait(0.5f);

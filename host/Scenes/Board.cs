@@ -22,10 +22,9 @@ public static partial class Scenes
 	}
 
 	// Tiles 1 unit apart on the isometric grid (plateau.Plateaux). Tile colliders are wide so that a unit
-	// dragged in the host's five steps already touches its target at the fourth (Enter there, Stay at the
-	// fifth, where the fit is checked); units keep a small trigger around their centre square, so that
-	// only the board limits (a ring of boxes one square outside the grid) touch a unit whose centre is
-	// off the board, never one placed on it.
+	// dragged in the host's five steps already touches its target at the fourth; units keep a small trigger
+	// around their centre square, so that only the board limits (boxes covering what lies off the grid)
+	// touch a unit whose centre is off the board, never one placed on it.
 	static readonly Vector2 TileCollider = new Vector2(6f, 4.4f);
 	static readonly Vector2[] UnitCollider = { new Vector2(-0.4f, -0.3f), new Vector2(0.4f, -0.3f), new Vector2(0.4f, 0.3f), new Vector2(-0.4f, 0.3f) };
 
@@ -257,21 +256,31 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The limits of a grid: boxes on the ring of squares just outside it, all named as the limit. Only
-	/// the player's own grid, where units are dragged, gets the whole ring; the other grid's units are
-	/// put on its squares by code, so its limit is the one box at its top corner.
+	/// The limits of a grid, all named as the limit. The player's own grid, where units are dragged, is
+	/// surrounded by boxes covering what lies off it on screen, its stands included: one above it, one below,
+	/// and beside each row of squares (row + col = s, y = 5 - s/2) one on each side, thin (0.08) so that they
+	/// stay clear of a unit resting on a square (its trigger and its 0.15 lift) yet leave no gap that a unit's
+	/// trigger (0.6 high) fits in. The other grid's units are put on its squares by code, so its limit is the
+	/// one box at its top corner.
 	/// </summary>
 	static GameObject Limits(string name, bool joueur2)
 	{
 		var limit = Obj(name, null, SquarePos(0, 0, joueur2));
-		for (int row = 0; row <= 10; row++)
-			for (int col = 0; col <= 10; col++)
-			{
-				if (row > 0 && row < 10 && col > 0 && col < 10 || joueur2 && row + col > 0) continue;
-				var box = row == 0 && col == 0 ? limit : Obj(name, limit);
-				box.transform.position = SquarePos(row, col, joueur2);
-				Add<BoxCollider2D>(box).size = new Vector2(1f, 0.9f);
-			}
+		if (joueur2) { Add<BoxCollider2D>(limit).size = new Vector2(1f, 0.9f); return limit; }
+		void Box(float left, float right, float bottom, float top)
+		{
+			var box = Obj(name, limit);
+			box.transform.position = new Vector3((left + right) / 2f, (bottom + top) / 2f, 0f);
+			Add<BoxCollider2D>(box).size = new Vector2(right - left, top - bottom);
+		}
+		Box(-13.5f, 13.5f, 4.46f, 10f);
+		Box(-13.5f, 13.5f, -10f, -4.46f);
+		for (int s = 2; s <= 18; s++)
+		{
+			float y = 5f - s / 2f, w = Math.Min(s - 2, 18 - s);
+			Box(-13.5f, -w - 0.5f, y - 0.04f, y + 0.04f);
+			Box(w + 0.5f, 13.5f, y - 0.04f, y + 0.04f);
+		}
 		return limit;
 	}
 

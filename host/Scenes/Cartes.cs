@@ -1,6 +1,5 @@
 // The Cartes scene: the collection of 16 cards, their detail dialog and the purchase of a card.
 using System.Linq;
-using Lean.Localization;
 using UnityEngine;
 using static Build;
 
@@ -8,7 +7,6 @@ public static partial class Scenes
 {
 	public static void Cartes()
 	{
-		LeanLocalization.CurrentLanguage = "English";
 		var canvas = Obj("Canvas");
 		Add<CanvasGroup>(canvas);
 		var score = ScoreManager(true);

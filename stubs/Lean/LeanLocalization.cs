@@ -1,19 +1,26 @@
 // Stand-in for Lean Localization's LeanLocalization: the current language and the phrases a scene registers
 // (as Lean's phrase objects would), looked up by name.
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Lean.Localization
 {
 	public static class LeanLocalization
 	{
 		static readonly Dictionary<string, Dictionary<string, string>> phrases = new Dictionary<string, Dictionary<string, string>>();
-		static string currentLanguage = "English";
+		static string currentLanguage;
 		internal static readonly List<LeanLocalizedText> enabledTexts = new List<LeanLocalizedText>();
 
+		// Until set, the device's language (the current UI culture: fr French, es Spanish, else English).
 		// Setting it rewrites the enabled localized texts in the new language.
 		public static string CurrentLanguage
 		{
-			get { return currentLanguage; }
+			get
+			{
+				if (currentLanguage != null) return currentLanguage;
+				string device = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+				return device == "fr" ? "French" : device == "es" ? "Spanish" : "English";
+			}
 			set
 			{
 				currentLanguage = value;
@@ -31,7 +38,7 @@ namespace Lean.Localization
 		// The phrase `key` in the current language, or fallback (null unless given) when it has none.
 		public static string GetTranslationText(string key, string fallback = null)
 		{
-			if (key != null && phrases.TryGetValue(currentLanguage, out var table) && table.TryGetValue(key, out var text)) return text;
+			if (key != null && phrases.TryGetValue(CurrentLanguage, out var table) && table.TryGetValue(key, out var text)) return text;
 			return fallback;
 		}
 	}

@@ -104,7 +104,8 @@ namespace UnityEngine
 			get
 			{
 				if (values != null) return values;
-				values = File.Exists(filePath) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(filePath)) : new Dictionary<string, JsonElement>();
+				string json = File.Exists(filePath) ? File.ReadAllText(filePath) : "";   // an empty file holds no prefs
+				values = json.Trim().Length > 0 ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(json) : new Dictionary<string, JsonElement>();
 				AppDomain.CurrentDomain.ProcessExit -= OnExit;
 				AppDomain.CurrentDomain.ProcessExit += OnExit;
 				return values;
