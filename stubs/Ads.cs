@@ -1,8 +1,6 @@
-// Stand-in for the game's ad plugin wrapper pelrefenAds: records whether the banner is shown.
+// Stand-in for the game's ad plugin wrapper pelrefenAds: the banner calls do nothing.
 public static class pelrefenAds
 {
-	public static bool bannerShown { get; private set; }
-
-	public static void showBanner() { bannerShown = true; }
-	public static void hideBanner() { bannerShown = false; }
+	public static void showBanner() { }
+	public static void hideBanner() { }
 }

@@ -32,7 +32,7 @@ public static class PhotonNetwork
 
 	public static bool autoJoinLobby = true;
 	public static string gameVersion;
-	public static readonly PhotonPlayer player = new PhotonPlayer(true, -1);
+	public static readonly PhotonPlayer player = new PhotonPlayer(-1);
 
 	public static bool connected => isConnected;
 	public static bool inRoom => currentRoom != null;

@@ -93,7 +93,7 @@ internal class PhotonRelayClient : IPhotonTransport
 	static PhotonPlayer Player(int id)
 	{
 		var room = PhotonNetwork.currentRoom;
-		return room?.players.FirstOrDefault(p => p.ID == id) ?? new PhotonPlayer(false, id);
+		return room?.players.FirstOrDefault(p => p.ID == id) ?? new PhotonPlayer(id);
 	}
 
 	static void Handle(object[] m)
@@ -108,7 +108,7 @@ internal class PhotonRelayClient : IPhotonTransport
 				break;
 			case "joined":
 				room = new Room { Name = (string)m[1], MaxPlayers = (byte)Math.Min((int)m[2], 255), CustomProperties = (Hashtable)m[3] };
-				foreach (int id in (int[])m[4]) room.players.Add(id == PhotonNetwork.player.ID ? PhotonNetwork.player : new PhotonPlayer(false, id));
+				foreach (int id in (int[])m[4]) room.players.Add(id == PhotonNetwork.player.ID ? PhotonNetwork.player : new PhotonPlayer(id));
 				room.PlayerCount = room.players.Count;
 				PhotonNetwork.currentRoom = room;
 				PhotonNetwork.masterClientId = (int)m[5];
@@ -123,7 +123,7 @@ internal class PhotonRelayClient : IPhotonTransport
 				break;
 			case "playerJoined":
 				if (room == null) break;
-				var joined = new PhotonPlayer(false, (int)m[1]);
+				var joined = new PhotonPlayer((int)m[1]);
 				room.players.Add(joined);
 				room.PlayerCount = room.players.Count;
 				PhotonNetwork.Broadcast("OnPhotonPlayerConnected", joined);

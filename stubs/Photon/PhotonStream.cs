@@ -13,7 +13,6 @@ public class PhotonStream
 	}
 
 	public bool isWriting { get; }
-	public bool isReading => !isWriting;
 	public int Count => values.Count;
 
 	public void SendNext(object value) { values.Add(value); }

@@ -15,25 +15,21 @@ public struct PhotonMessageInfo
 {
 	public PhotonPlayer sender;
 	public PhotonView photonView;
-	public double timestamp;
 
-	public PhotonMessageInfo(PhotonPlayer sender, PhotonView view, double timestamp)
+	public PhotonMessageInfo(PhotonPlayer sender, PhotonView view)
 	{
 		this.sender = sender;
 		photonView = view;
-		this.timestamp = timestamp;
 	}
 }
 
 public class PhotonPlayer
 {
 	public int ID { get; internal set; }
-	public readonly bool IsLocal;
 	public string NickName = "";
 
-	public PhotonPlayer(bool isLocal, int id)
+	public PhotonPlayer(int id)
 	{
-		IsLocal = isLocal;
 		ID = id;
 	}
 

@@ -23,7 +23,7 @@ public class PhotonView : MonoBehaviour
 	internal void Execute(string method, object[] args, PhotonPlayer sender)
 	{
 		if (this == null) return;
-		var info = new PhotonMessageInfo(sender, this, Time.time);
+		var info = new PhotonMessageInfo(sender, this);
 		bool found = false;
 		foreach (var behaviour in GetComponents<MonoBehaviour>())
 			found |= RemoteCall.Invoke(behaviour, method, typeof(PunRPC), args, info);
@@ -35,7 +35,7 @@ public class PhotonView : MonoBehaviour
 		if (!PhotonNetwork.inRoom || !isMine || ObservedComponents.Count == 0 || Time.time < nextSerialize) return;
 		nextSerialize = Time.time + PhotonNetwork.serializeInterval;
 		var values = new object[ObservedComponents.Count];
-		var info = new PhotonMessageInfo(PhotonNetwork.player, this, Time.time);
+		var info = new PhotonMessageInfo(PhotonNetwork.player, this);
 		for (int i = 0; i < values.Length; i++)
 		{
 			var stream = new PhotonStream(true, null);
@@ -47,7 +47,7 @@ public class PhotonView : MonoBehaviour
 
 	internal void Deserialize(object[] values, PhotonPlayer sender)
 	{
-		var info = new PhotonMessageInfo(sender, this, Time.time);
+		var info = new PhotonMessageInfo(sender, this);
 		for (int i = 0; i < values.Length && i < ObservedComponents.Count; i++)
 			(ObservedComponents[i] as MonoBehaviour)?.CallMessage("OnPhotonSerializeView", new PhotonStream(false, (object[])values[i]), info);
 	}

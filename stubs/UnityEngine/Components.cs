@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		/// <summary>The first enabled camera tagged "MainCamera".</summary>
 		public static Camera main => Engine.AllObjects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 		float UnitsPerPixel => 2f * orthographicSize / Screen.height;
@@ -31,7 +30,6 @@ namespace UnityEngine
 	/// <summary>Records the states played; no animation runs.</summary>
 	public class Animator : Behaviour
 	{
-		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
 		public string lastPlayed;
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
@@ -66,16 +64,12 @@ namespace UnityEngine
 		public Sprite(string name) { this.name = name; }
 	}
 
-	public class Renderer : Behaviour
-	{
-		public int sortingOrder;
-	}
+	public class Renderer : Behaviour { }
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	/// <summary>A 2-D collider as its bounding rectangle in world space (the transform's translation,
@@ -102,12 +96,6 @@ namespace UnityEngine
 		protected override Rect LocalRect() { return new Rect(-size.x / 2, -size.y / 2, size.x, size.y); }
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		protected override Rect LocalRect() { return new Rect(-radius, -radius, 2 * radius, 2 * radius); }
-	}
-
 	public class PolygonCollider2D : Collider2D
 	{
 		public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
@@ -122,6 +110,5 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float gravityScale = 1f;
-		public bool isKinematic;
 	}
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> AllObjects => all.Where(g => !g.destroyed).ToList();
 		public static void RegisterScene(string name, Action build) { builders[name] = build; }
-		public static bool HasScene(string name) { return builders.ContainsKey(name); }
 		public static void Post(Action a) { posted.Enqueue(a); }
 
 		/// <summary>Marks a built object as an asset (a prefab): out of the scene, never awoken, only cloned.</summary>

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfField;
 		public bool activeInHierarchy => !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal void Attach(Component c)
 		{
@@ -59,8 +58,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (!Engine.loading && !isAsset && activeInHierarchy) Engine.Activate(this);
@@ -108,7 +106,5 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.AllObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public Transform parent { get => parentField; set => SetParent(value, true); }
 		public Transform root => parentField == null ? this : parentField.root;
 		public int childCount => children.Count;
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 		public Transform Find(string n)
 		{
@@ -35,7 +34,6 @@ namespace UnityEngine
 			set => localEulerAngles = parentField == null ? value : value - parentField.eulerAngles;
 		}
 		public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
-		public Quaternion localRotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.eulerAngles; }
 		public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -52,13 +50,8 @@ namespace UnityEngine
 			else if (wasActive && !gameObject.activeInHierarchy) Engine.Deactivate(gameObject);
 		}
 		public void SetAsLastSibling() { if (parentField != null) { parentField.children.Remove(this); parentField.children.Add(this); } }
-		public void SetAsFirstSibling() { if (parentField != null) { parentField.children.Remove(this); parentField.children.Insert(0, this); } }
-		public int GetSiblingIndex() { return parentField == null ? 0 : parentField.children.IndexOf(this); }
-		public void Translate(Vector3 translation) { position += translation; }
-		public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
 		public void Rotate(Vector3 euler) { localEulerAngles += euler; }
 		public void Rotate(float x, float y, float z) { localEulerAngles += new Vector3(x, y, z); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
 
 		internal void CopyFrom(Transform old)
 		{
@@ -73,10 +66,6 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; }
-		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		public Vector2 anchorMin { get; set; }
-		public Vector2 anchorMax { get; set; }
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
 	}
 }

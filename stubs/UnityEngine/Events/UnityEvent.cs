@@ -23,11 +23,6 @@ namespace UnityEngine.Events
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			calls.Remove(call);
-		}
-
 		// Listeners added or removed while invoking take effect on the next Invoke.
 		public void Invoke()
 		{
@@ -42,11 +37,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			calls.Remove(call);
 		}
 
 		public void Invoke(T0 arg0)
