@@ -28,7 +28,7 @@ namespace calvaVioGames
         public int DailyMpoints = 2;
 
         [Header("Rappel")]
-        public string notificationTitle = "Artillery Battlefield";
+        public string notificationTitle = "Daily gift";
         public string notificationText = "Your gift is ready!";
         public string notificationMPText = "Your match points gift is ready!";
 

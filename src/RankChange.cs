@@ -15,7 +15,6 @@ public class RankChange : MonoBehaviour
     public Image newRankImage;
 
     [Header("Sprites des 6 rangs")]
-    // Left empty, the rank sprites of the scene's HomeManager or GameInterfaceManager are used.
     public Sprite[] rankSprites;
 
     void Awake()
@@ -45,22 +44,8 @@ public class RankChange : MonoBehaviour
 
     private void showPanel(int oldCoef, int newCoef)
     {
-        Sprite[] sprites = getRankSprites();
-        oldRankImage.sprite = sprites[oldCoef];
-        newRankImage.sprite = sprites[newCoef];
+        oldRankImage.sprite = rankSprites[oldCoef];
+        newRankImage.sprite = rankSprites[newCoef];
         rankChangePanel.SetActive(true);
-    }
-
-    private Sprite[] getRankSprites()
-    {
-        if (rankSprites != null && rankSprites.Length > 0)
-        {
-            return rankSprites;
-        }
-        if (HomeManager.Instance != null)
-        {
-            return HomeManager.Instance.rankLevels;
-        }
-        return GameInterfaceManager.Instance.rankLevels;
     }
 }

@@ -249,7 +249,7 @@ public static partial class Scenes
 		var drone = Obj("Drone", null, new Vector3(6, 4, 0));
 		Add<SpriteRenderer>(drone).sprite = Sprite("drone");
 		Add<floater>(drone);
-		var blink = Add<textblink>(Text("TextBlink", home, "Artillery Battlefield").gameObject);
+		var blink = Add<textblink>(Text("TextBlink", home, "Choose a game").gameObject);
 		blink.thetext = blink.GetComponent<Text>();
 
 		var cloud = Obj("Nuage");
