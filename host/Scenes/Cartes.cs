@@ -7,15 +7,7 @@ public static partial class Scenes
 {
 	public static void Cartes()
 	{
-		var canvas = Obj("Canvas");
-		Add<CanvasGroup>(canvas);
-		var score = ScoreManager(true);
-		SoundManager();
-		MusicManager();
-		Persistent();
-		CountersHome(canvas, score);
-		var back = Add<fourretout>(Obj("fourretout"));
-		Button("BoutonRetour", canvas, back.letsGoBack);
+		var canvas = ShopScreen(out var score);
 
 		var cards = Add<cartesManager>(Obj("cartesManager"));
 		Set(cards, "scoreValues", score);

@@ -1,5 +1,5 @@
 // Parts that several scenes hold: the score, sound, music and persistent managers, the rank-change
-// panel, and dialogs with their box.
+// panel, the two-player waiting and has-left dialogs, and dialogs with their box.
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
@@ -53,6 +53,18 @@ public static partial class Scenes
 		rc.rankSprites = Sprites("rank", 6);
 		Button("RankChangeClose", panel, rc.Close);
 		return rc;
+	}
+
+	/// <summary>The dialog shown from the start of a two-player game until the other side is there.</summary>
+	public static DialogWaitingForOpp WaitingForOpp(GameObject canvas)
+	{
+		var waitGo = Obj("DialogWaitingForOpp", canvas);
+		var wait = Add<DialogWaitingForOpp>(waitGo);
+		wait.DialogBox = Obj("DialogBox", waitGo);
+		Add<Animator>(wait.DialogBox);
+		Text("DialogWaitingForOppText", wait.DialogBox, "Waiting for your opponent");
+		wait.dots = Text("DialogWaitingForOppDots", wait.DialogBox);
+		return wait;
 	}
 
 	/// <summary>The dialog telling that the other player has left, closing on the board's win by disconnection.</summary>

@@ -47,12 +47,7 @@ public static partial class Scenes
 		im.revengeAnswer.SetActive(false);
 
 		// ---- dialogs: waiting (shown from the start), opponent has left ----
-		var waitGo = Obj("DialogWaitingForOpp", canvas);
-		var wait = Add<DialogWaitingForOpp>(waitGo);
-		wait.DialogBox = Obj("DialogBox", waitGo);
-		Add<Animator>(wait.DialogBox);
-		Text("DialogWaitingForOppText", wait.DialogBox, "Waiting for your opponent");
-		wait.dots = Text("DialogWaitingForOppDots", wait.DialogBox);
+		WaitingForOpp(canvas);
 
 		HasLeft(canvas, np);
 	}

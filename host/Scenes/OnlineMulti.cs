@@ -27,12 +27,7 @@ public static partial class Scenes
 		Add<IaPlayerNet>(Obj("IaPlayerNet"));
 
 		// Shown from the start until the other copy is in the scene; cancelling goes back to the search.
-		var waitGo = Obj("DialogWaitingForOpp", canvas);
-		var wait = Add<DialogWaitingForOpp>(waitGo);
-		wait.DialogBox = Obj("DialogBox", waitGo);
-		Add<Animator>(wait.DialogBox);
-		Text("DialogWaitingForOppText", wait.DialogBox, "Waiting for your opponent");
-		wait.dots = Text("DialogWaitingForOppDots", wait.DialogBox);
+		var wait = WaitingForOpp(canvas);
 		var back = Add<ReturnMainScene>(Obj("ReturnMainScene"));
 		Button("DialogWaitingForOppCancel", wait.DialogBox, back.BackMain);
 

@@ -11,19 +11,11 @@ public static partial class Scenes
 	public static void Shop()
 	{
 		LeanLocalization.SetPhrase("English", "PriceLoading", "Unavailable");
-		var canvas = Obj("Canvas");
-		Add<CanvasGroup>(canvas);
-		var score = ScoreManager(true);
-		SoundManager();
-		MusicManager();
-		Persistent();
-		CountersHome(canvas, score);
+		var canvas = ShopScreen(out var score);
 		RankPanel(canvas);
 
 		var shop = Add<innerShop>(Obj("innerShop"));
 		var store = Add<IAPinit>(Obj("IAPinit"));
-		var back = Add<fourretout>(Obj("fourretout"));
-		Button("BoutonRetour", canvas, back.letsGoBack);
 
 		// The scroll list: its content grows or shrinks by one block of 200.
 		var view = Obj("ScrollView", canvas);
@@ -79,6 +71,21 @@ public static partial class Scenes
 		store.restoreButton = Button("BoutonRestore", canvas, store.restoreBt);
 		store.restoreButton.interactable = false;
 		store.restoreText = Text("RestoreText", store.restoreButton.gameObject, "Restore purchases");
+	}
+
+	/// <summary>What the Shop and Cartes scenes share: the canvas, the managers, the home counters, the back button.</summary>
+	static GameObject ShopScreen(out scoreManager score)
+	{
+		var canvas = Obj("Canvas");
+		Add<CanvasGroup>(canvas);
+		score = ScoreManager(true);
+		SoundManager();
+		MusicManager();
+		Persistent();
+		CountersHome(canvas, score);
+		var back = Add<fourretout>(Obj("fourretout"));
+		Button("BoutonRetour", canvas, back.letsGoBack);
+		return canvas;
 	}
 
 	/// <summary>The HomeManager counters (coins, MP, experience and rank) on a screen other than the home.</summary>
