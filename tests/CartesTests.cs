@@ -3,10 +3,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 public class CartesTests
 {
-	static scoreManager Score => scoreManager.Instance;
 	static Text Field(string name) { return GameObject.Find(name).GetComponent<Text>(); }
 	static Button Card(int id) { return GameObject.Find("Card" + id).GetComponent<Button>(); }
 	static bool Tinted(int id) { return Card(id).GetComponent<Image>().color != Color.white; }

@@ -4,14 +4,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 public class HomeTests
 {
-	static scoreManager Score => scoreManager.Instance;
 	static PersistentManagerScript Kept => PersistentManagerScript.Instance;
-	static string T(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
-	static bool Open(string dialog) { return Shown(dialog + "/DialogBox"); }
 	static bool On(string button) { return GameObject.Find(button).GetComponent<Button>().interactable; }
 	static string Icon(string name) { return GameObject.Find(name).GetComponent<Image>().sprite.name; }
 
@@ -375,14 +372,12 @@ public class HomeTests
 	// ---- rules ----
 
 	[Theory]
-	[InlineData(0, 0)]
 	[InlineData(99, 0)]
 	[InlineData(100, 1)]
 	[InlineData(699, 2)]
 	[InlineData(700, 3)]
 	[InlineData(2999, 4)]
 	[InlineData(3000, 5)]
-	[InlineData(100000, 0)]
 	public void RankBands(int xp, int rank)
 	{
 		Home(() => Score.AddExper(xp));

@@ -1,12 +1,10 @@
 using System;
 using System.Diagnostics;
-using System.IO;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 /// <summary>The LAN game (localMultiGame): this copy hosts; the other player is another copy of the program.</summary>
 public class LanTests : IDisposable
@@ -19,18 +17,6 @@ public class LanTests : IDisposable
 
 	public void Dispose() { NetworkManager.Shutdown(); }
 
-	/// <summary>Frames paced to the wall clock until the condition holds.</summary>
-	static void Until(Func<bool> condition, double seconds = 30)
-	{
-		var clock = Stopwatch.StartNew();
-		while (!condition())
-		{
-			Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
-			Engine.Step();
-			Thread.Sleep(20);
-		}
-	}
-
 	/// <summary>Frames for this many seconds of the wall clock.</summary>
 	static void Pause(double seconds)
 	{
@@ -41,49 +27,8 @@ public class LanTests : IDisposable
 	static abCase Tile(string name) { return GameObject.Find(name).GetComponent<abCase>(); }
 	static string Enemy(string square) { return square.Replace('R', 'K').Replace('C', 'Q'); }
 
-	/// <summary>Another copy (--realtime, its own prefs holding the layout and the name "Joiner"), fed commands.</summary>
-	sealed class OtherCopy : IDisposable
-	{
-		readonly Process process;
-		readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
-		readonly StringBuilder output = new StringBuilder();
-		int from;
-
-		public OtherCopy(string commands)
-		{
-			File.WriteAllText(prefs, "{\"aBUserNkName\":\"Joiner\",\"dicoUnits\":\"" + Units + "\",\"dicoCells\":\"" + Centres + "\",\"dicoOrientation\":\"0|0|0|0|0|0\"}");
-			var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-			foreach (var a in new[] { typeof(Program).Assembly.Location, "--realtime", "--prefs", prefs }) start.ArgumentList.Add(a);
-			process = Process.Start(start);
-			process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
-			process.BeginOutputReadLine();
-			Send(commands);
-		}
-
-		public void Send(string commands)
-		{
-			process.StandardInput.Write(commands.Replace(";", "\n") + "\n");
-			process.StandardInput.Flush();
-		}
-
-		/// <summary>Whether the copy printed this since the last Ask.</summary>
-		public bool Said(string text) { lock (output) return output.ToString().IndexOf(text, from, StringComparison.Ordinal) >= 0; }
-
-		public void Ask(string commands, string answer)
-		{
-			lock (output) from = output.Length;
-			Send(commands);
-			Until(() => Said(answer));
-		}
-
-		public void Dispose()
-		{
-			process.Kill();
-			process.WaitForExit();
-			process.Dispose();
-			File.Delete(prefs);
-		}
-	}
+	/// <summary>The other copy's prefs: the layout and the name "Joiner".</summary>
+	const string JoinerPrefs = "{\"aBUserNkName\":\"Joiner\",\"dicoUnits\":\"" + Units + "\",\"dicoCells\":\"" + Centres + "\",\"dicoOrientation\":\"0|0|0|0|0|0\"}";
 
 	/// <summary>From the home screen's local dialog this copy hosts and the other joins, until both players are in.</summary>
 	OtherCopy Connected(out netplateau np)
@@ -95,20 +40,24 @@ public class LanTests : IDisposable
 		PlayerPrefs.SetString("dicoOrientation", "0|0|0|0|0|0");
 		player.Command("click BoutonLocalMulti");
 		player.Command("click BoutonHost");
-		var other = new OtherCopy("wait 1;click BoutonLocalMulti;click BoutonJoin");
+		var other = new OtherCopy("wait 1;click BoutonLocalMulti;click BoutonJoin", JoinerPrefs);
 		Until(() => MatchController.Instance != null && MatchController.Instance.playersArePresent);
 		np = netplateau.Instance;
 		return other;
 	}
 
-	/// <summary>Both restore their saved layout and press start, until play begins here.</summary>
+	/// <summary>
+	/// Both restore their saved layout and press start, until play begins here: the other copy first, this one once
+	/// the other's layout has reached it and a few frames have passed, as players do.
+	/// </summary>
 	void BothStart(OtherCopy other, netplateau np)
 	{
 		other.Send("click BoutonRecup;wait 0.5;click BoutonStart");
 		player.Command("click BoutonRecup");
-		player.Wait(0.5f);
+		Until(() => np.remoteUnitsOK);
+		Pause(0.1);
 		player.Command("click BoutonStart");
-		Until(() => np.gameState == gameStateEnum.Playing);
+		Until(() => np.gameState != gameStateEnum.Position); // Playing, or already Waiting when the other begins
 	}
 
 	/// <summary>

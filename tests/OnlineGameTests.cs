@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 /// <summary>
 /// The online game (onlineMultiGame) in one copy, off the network: the other copy's messages are delivered to this
@@ -18,9 +19,6 @@ public class OnlineGameTests : IDisposable
 	public void Dispose() { PhotonNetwork.Disconnect(); }
 
 	static oNetplateau Board => oNetplateau.Instance;
-	static scoreManager Score => scoreManager.Instance;
-	static string T(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	/// <summary>A message from the other copy arriving at this copy's oNetPlayer.</summary>
 	static void Opp(string rpc, params object[] args) { Board.onlineNetPlayer.photonView.RPC(rpc, PhotonTargets.All, args); }

@@ -1,12 +1,10 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 /// <summary>The online search (prematch) through a relay of this test run's own.</summary>
 public class OnlineTests : IDisposable
@@ -31,18 +29,6 @@ public class OnlineTests : IDisposable
 
 	public void Dispose() { PhotonNetwork.Disconnect(); }
 
-	/// <summary>Frames paced to the wall clock until the condition holds: the relay answers between frames.</summary>
-	static void Until(Func<bool> condition, double seconds = 15)
-	{
-		var clock = Stopwatch.StartNew();
-		while (!condition())
-		{
-			Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
-			Engine.Step();
-			Thread.Sleep(20);
-		}
-	}
-
 	static matchmacking Search => matchmacking.m_Instance;
 	static bool On(string button) { return GameObject.Find(button).GetComponent<Button>().interactable; }
 	static string Slot(JoinBattle jb, int i) { return jb.img[i].sprite.name; }
@@ -57,45 +43,17 @@ public class OnlineTests : IDisposable
 		return player;
 	}
 
-	/// <summary>The accept panel shown as the full-room step shows it, this copy being the master.</summary>
+	/// <summary>The accept panel, shown when a second player arrives in the room this copy opened (the master).</summary>
 	static JoinBattle AcceptStep(out Player player)
 	{
 		player = Searching();
-		var jb = Search.joinBattle;
-		jb.NbrJoinMax = 2;
-		Search.SearchForAGame.SetActive(false);
-		jb.gameObject.SetActive(true);
-		return jb;
+		PhotonNetwork.room.PlayerCount = 2; // the relay's news of the arrival
+		Search.OnPhotonPlayerConnected(new PhotonPlayer(2));
+		return Search.joinBattle;
 	}
 
-	/// <summary>Another copy of the program in prematch, given its commands (--realtime, its own prefs).</summary>
-	sealed class OtherCopy : IDisposable
-	{
-		readonly Process process;
-		readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
-
-		public OtherCopy(string commands, string prefsJson = null)
-		{
-			if (prefsJson != null) File.WriteAllText(prefs, prefsJson);
-			var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-			{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-			foreach (var a in new[] { typeof(Program).Assembly.Location, "--realtime", "--prefs", prefs, "--photon-port", port.ToString(), "prematch" })
-				start.ArgumentList.Add(a);
-			process = Process.Start(start);
-			process.BeginOutputReadLine();
-			process.BeginErrorReadLine();
-			process.StandardInput.Write(commands);
-			process.StandardInput.Flush();
-		}
-
-		public void Dispose()
-		{
-			process.Kill();
-			process.WaitForExit();
-			process.Dispose();
-			File.Delete(prefs);
-		}
-	}
+	/// <summary>Another copy of the program in prematch, on this test run's relay.</summary>
+	static OtherCopy InPrematch(string commands, string prefsJson = null) { return new OtherCopy(commands, prefsJson, "--photon-port", port.ToString(), "prematch"); }
 
 	// ---- connect and search ----
 
@@ -123,7 +81,7 @@ public class OnlineTests : IDisposable
 		Assert.False(Search.Roomisfull);
 		Assert.Null(GameObject.Find("JoinBattle"));
 
-		using (new OtherCopy("wait 2.5\nclick BtnBattle\nwait 30\n"))
+		using (InPrematch("wait 2.5\nclick BtnBattle\nwait 30\n"))
 		{
 			Until(() => Search.Roomisfull, 30);
 			Assert.Equal((2, 2), (PhotonNetwork.room.PlayerCount, Search.joinBattle.NbrJoinMax));
@@ -185,7 +143,7 @@ public class OnlineTests : IDisposable
 		PlayerPrefs.SetString("dicoCells", OnlineGameTests.Cells);
 		PlayerPrefs.SetString("dicoOrientation", "0|0|0|0|0|0");
 		string prefs = "{\"aBUserNkName\":\"Bob\",\"dicoUnits\":\"" + OnlineGameTests.Units + "\",\"dicoCells\":\"" + OnlineGameTests.Cells + "\",\"dicoOrientation\":\"0|0|0|0|0|0\"}";
-		using (new OtherCopy("wait 2.5\nclick BtnBattle\nwait 8\nclick BoutonRecup\nwait 1\nclick BoutonStart\nwait 12\ntap K1Q1\nwait 3\n"
+		using (InPrematch("wait 2.5\nclick BtnBattle\nwait 8\nclick BoutonRecup\nwait 1\nclick BoutonStart\nwait 12\ntap K1Q1\nwait 3\n"
 			+ "click BoutonRetour\nclick BoutonQuitterPartie\nwait 30\n", prefs))
 		{
 			Until(() => oNetplateau.Instance != null && oNetplateau.Instance.cellsListJ2.Count == 81, 30); // both in the game

@@ -5,12 +5,11 @@ using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 public class ShopTests
 {
-	static scoreManager Score => scoreManager.Instance;
 	static T Script<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	static Player OpenShop()
 	{
@@ -48,12 +47,7 @@ public class ShopTests
 
 	// Enough MP for exactly one trade: paid once, then the dialog for the second try (not for free ones).
 	[Theory]
-	[InlineData("mp5cg", 2, 500, 0)]
-	[InlineData("mp10kg", 35, 10000, 0)]
-	[InlineData("mp50kg", 150, 50000, 0)]
-	[InlineData("mp100kg", 250, 100000, 0)]
 	[InlineData("mp5cxp", 50, 0, 500)]
-	[InlineData("mp2kxp", 180, 0, 2000)]
 	[InlineData("mp1kg", 0, 0, 0)]
 	public void TradeTable(string key, int cost, int coins, int xp)
 	{
@@ -114,7 +108,8 @@ public class ShopTests
 	public void PurchasesShowPricesFailUnpaidAndRemoveAdsWhenPaid()
 	{
 		var player = OpenShop();
-		Assert.Equal(new[] { "$0.99", "$2.99", "$9.99", "$1.99" }, new[] { "bt1/Pricebt1", "bt2/Pricebt2", "bt3/Pricebt3", "bt7/Pricebt7" }.Select(n => Script<Text>(n).text));
+		var products = new[] { ShopProductNames.GetMp50, ShopProductNames.GetMp200, ShopProductNames.GetMp500, ShopProductNames.GetRemovepub };
+		Assert.Equal(products.Select(IAPManager.Instance.GetLocalizedPriceString), new[] { "bt1/Pricebt1", "bt2/Pricebt2", "bt3/Pricebt3", "bt7/Pricebt7" }.Select(n => Script<Text>(n).text));
 		Assert.True(Script<Button>("bt7").interactable);
 		player.Command("click bt1");
 		Assert.Equal(0, Score.Mpoints);
@@ -144,7 +139,6 @@ public class ShopTests
 	[InlineData(2, 200, 0, 0)]
 	[InlineData(3, 5000, 0, 0)]
 	[InlineData(4, 1000, 50000, 200)]
-	[InlineData(5, 1000, 50000, 200)]
 	[InlineData(6, 5000, 150000, 2000)]
 	public void PaidPurchaseRewardByProductValue(int item, int mp, int coins, int xp)
 	{

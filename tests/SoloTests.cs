@@ -4,16 +4,14 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 public class SoloTests
 {
 	static plateau Pl => plateau.Instance;
-	static scoreManager Score => scoreManager.Instance;
 	static abUnits U(string name) { return GameObject.Find(name).GetComponent<abUnits>(); }
 	static abCase Sq(string name) { return GameObject.Find(name).GetComponent<abCase>(); }
 	static Vector2 At(string name) { return GameObject.Find(name).transform.position; }
-	static string T(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-	static bool Open(string dialog) { return GameObject.Find(dialog + "/DialogBox") != null; }
 	static string Cells(string unit) { return string.Join(" ", Pl.cellsListJ1.Values.Where(c => c.OccupiedBy == unit).Select(c => c.name).OrderBy(n => n)); }
 	static int Attacked(Dictionary<string, abCase> grid) { return grid.Values.Count(c => c.Attacked); }
 
