@@ -98,7 +98,7 @@ public class Dialog : MonoBehaviour
 		if (CloseAnimation != eCloseAnimation.None)
 		{
 			// The dialog stays active during the close animation, and clicks are ignored while
-			// closing is set.
+			// closing is set, until the next Show.
 			closing = true;
 			PlayAnimation(CloseAnimation.ToString());
 		}
@@ -113,6 +113,7 @@ public class Dialog : MonoBehaviour
 	{
 		HomeManager.Instance.canvasGroup.blocksRaycasts = false;
 		isVisible = true;
+		closing = false;
 		DialogBox.gameObject.SetActive(true);
 		if (ShowAnimation != eShowAnimation.None)
 		{

@@ -49,6 +49,8 @@ public class DialogCartes : Dialog
 	}
 	public override void Show ()
 	{
+		// A close still waiting to hide the box would hide the dialog shown again.
+		StopAllCoroutines();
         isVisible = true;
 		DialogMainCode.Show(DialogBox, ShowAnimation, RuntimeAnimatorController, dialogAnim);
 	}

@@ -4,7 +4,7 @@ using System.Collections;
 
 /// <summary>
 /// Dialog that cycles waiting dots while shown; closing stops the dots and hides the box after the
-/// close animation has had time to play.
+/// close animation has had time to play, and showing it again starts the dots again.
 /// </summary>
 public class DialogIAplacing : Dialog
 {
@@ -73,5 +73,9 @@ public class DialogIAplacing : Dialog
     {
         isVisible = true;
         DialogMainCode.Show(DialogBox, ShowAnimation, RuntimeAnimatorController, dialogAnim);
+        if (dots != null && !IsInvoking("showDots"))
+        {
+            InvokeRepeating("showDots", 0.5f, 0.5f);
+        }
     }
 }

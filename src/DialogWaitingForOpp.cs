@@ -70,7 +70,7 @@ public class DialogWaitingForOpp : MonoBehaviour
 
     public void Close()
     {
-        // Once cancelled, the dots do not restart on a later Show, since only Start begins them.
+        // Show starts the dots again.
         CancelInvoke("showDots");
         DialogMainCode.Close(DialogBox, CloseAnimation, RuntimeAnimatorController, dialogAnim);
         StartCoroutine(theEnd());
@@ -91,5 +91,9 @@ public class DialogWaitingForOpp : MonoBehaviour
     {
         isVisible = true;
         DialogMainCode.Show(DialogBox, ShowAnimation, RuntimeAnimatorController, dialogAnim);
+        if (!IsInvoking("showDots"))
+        {
+            InvokeRepeating("showDots", 0.5f, 0.5f);
+        }
     }
 }
