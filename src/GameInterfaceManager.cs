@@ -206,8 +206,7 @@ public class GameInterfaceManager : MonoBehaviour
       StartCoroutine(Rewarding(xprc, aiExpInt, 1, "+"));
     }
     StartCoroutine(Rewarding(ud_xprc, udExpInt, 1, "+"));
-    // Amounts of 5 or less count in steps of 1 so they still show. A step of 5 would skip them
-    // entirely, because the loop starts at 5.
+    // Amounts of 5 or less count in steps of 1; with a step of 5 they would show only at the end.
     if (tune <= 5)
     {
       StartCoroutine(Rewarding(tune, aiMoneyInt, 1, "+"));
@@ -232,8 +231,8 @@ public class GameInterfaceManager : MonoBehaviour
       StartCoroutine(Rewarding(totalXP, TotExpInt, 1, "+"));
     }
 
-    // For totals of 5 or less this runs alongside the step-5 call below, which writes nothing for
-    // them.
+    // For totals of 5 or less this runs alongside the step-5 call below, which writes only the
+    // final value for them.
     if (totalCoins <= 5)
     {
       StartCoroutine(Rewarding(totalCoins, TotMoneyInt, 1, "+"));
@@ -243,20 +242,21 @@ public class GameInterfaceManager : MonoBehaviour
     yield return new WaitForSeconds(1);
     StartCoroutine(coinsAnim(totalCoins, PersistentManagerScript.Instance.animCoin, true));
     StartCoroutine(txtColorAdd(tunBarTxt));
-    // The direction follows xprc alone, not totalXP.
-    if (xprc < 0)
+    // The direction follows totalXP, and the bar counts down by its size.
+    if (totalXP < 0)
     {
-      StartCoroutine(ExperAnim(totalXP, PersistentManagerScript.Instance.animExpr, false));
+      StartCoroutine(ExperAnim(totalXP * -1, PersistentManagerScript.Instance.animExpr, false));
+      StartCoroutine(txtColorRem(expBarTxt));
     }
     else
     {
       StartCoroutine(ExperAnim(totalXP, PersistentManagerScript.Instance.animExpr, true));
+      StartCoroutine(txtColorAdd(expBarTxt));
     }
-    StartCoroutine(txtColorAdd(tunBarTxt));
   }
   /// <summary>
-  /// Counts textObject from numbase up to amount in steps of numbase. With a step of 5, a final
-  /// value that isn't a multiple of 5 is never shown: for amount 12 the text shows +5 and then +10.
+  /// Counts textObject from numbase up to amount in steps of numbase, then shows amount itself
+  /// when the steps miss it: for amount 12 the text shows +5, +10 and then +12.
   /// The per-tick delay shrinks as amount grows. An amount of 0 divides by zero but the loop
   /// doesn't run.
   /// </summary>
@@ -268,6 +268,10 @@ public class GameInterfaceManager : MonoBehaviour
       textObject.text = sign + currentPoints;
       yield return new WaitForSeconds(newDelay);
 
+    }
+    if (amount % numbase != 0)
+    {
+      textObject.text = sign + amount;
     }
   }
 
@@ -325,12 +329,12 @@ public class GameInterfaceManager : MonoBehaviour
 
   /// <summary>
   /// Animates the experience bar, then applies the rank that scoreManager now reports. This assumes
-  /// scoreManager already holds the post-match experience.
+  /// scoreManager already holds the post-match experience; the old rank is the one kept before it.
   /// </summary>
   private IEnumerator ExperAnim(int amount, int currentExper, bool ajout)
   {
-    int actualRank = scoreManager.Instance.getMaxRank(scoreManager.Instance.getRankCoef());
-    int oldRankCoef = scoreManager.Instance.getRankCoef();
+    int actualRank = scoreManager.Instance.getMaxRank(PersistentManagerScript.Instance.animRankCoef);
+    int oldRankCoef = PersistentManagerScript.Instance.animRankCoef;
     // The suffix is decided once from the final value, so it doesn't change mid-animation.
     string actualRankLimit = currentExper + amount > scoreManager.Instance.expMaxDisplay ? string.Empty : "/" + actualRank.ToString();
 
@@ -375,7 +379,7 @@ public class GameInterfaceManager : MonoBehaviour
     // means demotion.
     int newRankCoef = scoreManager.Instance.getRankCoef();
     int newRank = scoreManager.Instance.getMaxRank(newRankCoef);
-    string rankLimit = newRank > scoreManager.Instance.expMaxDisplay ? string.Empty : "/" + newRank.ToString();
+    string rankLimit = scoreManager.Instance.Exper > scoreManager.Instance.expMaxDisplay ? string.Empty : "/" + newRank.ToString();
 
     expBar.maxValue = Mathf.Min(newRank, scoreManager.Instance.expMaxDisplay);
     expBar.minValue = scoreManager.Instance.getMinRank(newRankCoef);

@@ -681,7 +681,7 @@ public class HomeManager : MonoBehaviour {
 
         int newRankCoef = scoreValues.getRankCoef();
         int newRank = scoreValues.getMaxRank(newRankCoef);
-        string rankLimit = (newRank > scoreValues.expMaxDisplay) ? string.Empty : "/" + newRank.ToString();
+        string rankLimit = (scoreValues.Exper > scoreValues.expMaxDisplay) ? string.Empty : "/" + newRank.ToString();
         expBar.maxValue = Mathf.Min(newRank, scoreValues.expMaxDisplay);
         expBar.minValue = scoreValues.getMinRank(newRankCoef);
 
