@@ -844,6 +844,10 @@ public class GamePlateauManager : MonoBehaviour {
                             nbrDestroyedUnit += 1;
                             totalP1UnitsLeft -= 1;
                         }
+                        else
+                        {
+                            totalP2UnitsLeft -= 1;
+                        }
                         StartCoroutine(showDestroyedUnit(Unit));
 						checkUnitState();
                     }
@@ -1382,7 +1386,8 @@ public class GamePlateauManager : MonoBehaviour {
         }
         
         // The strike advances every 0.1 s. Each tick fires on the tiles the card object has
-        // already passed. The repeat is cancelled by ASshot once the last tile is shot.
+        // already passed. The repeat is cancelled by ASshot once the last tile is shot, or at the
+        // first tick when no tile is left to shoot.
         base.InvokeRepeating("launchAirStrike", 0.2f, 0.1f);
         playedCardId = -1;
     }
@@ -1391,6 +1396,14 @@ public class GamePlateauManager : MonoBehaviour {
 		//check the direction of the card missile
 		bool lastCard=false;
 		playedCardPos = playedCardGO.transform.position;
+		if (cardTile.Count == 0)
+		{
+			// Every targeted square was shot already: the card ends with no shot.
+			CancelInvoke("launchAirStrike");
+			cardAutoPlayin = false;
+			ReleaseInofenssiveCardTile();
+			checkUnitState();
+		}
         for (int i = 0; i < cardTile.Count; i++)
         {
             if (cardTile[i] != null)
@@ -1512,9 +1525,8 @@ public class GamePlateauManager : MonoBehaviour {
                 }
             }
         }
-        // Requires at least one unattacked tile. With none, cardTile is empty and this index
-        // throws.
-        sharedData.cardTile = cardTile[0];
+        // With no unattacked tile, cardTile is empty and dropBomb ends the card with no shot.
+        sharedData.cardTile = cardTile.Count > 0 ? cardTile[0] : tile;
         playedCardGO.transform.position = new Vector3(offsetX, offsetY, -6);
         playedCardGO.SetActive(true);
         soundManager.Instance.playFXSound(soundManager.Instance.bombWistle);
@@ -1526,6 +1538,12 @@ public class GamePlateauManager : MonoBehaviour {
     public void dropBomb()
     {
 		bool lastCard=false;
+		if (cardTile.Count == 0)
+		{
+			cardAutoPlayin = false;
+			ReleaseInofenssiveCardTile();
+			checkUnitState();
+		}
         for (int i = 0; i < cardTile.Count; i++)
         {
             if (cardTile[i] != null)

@@ -57,6 +57,10 @@ public class IaPlayer : MonoBehaviour
 	private bool truckUnit = false;
 	private bool lastUnitWasCannon = false;
 	/// <summary>
+	/// Set while HardIA's fallback runs searchForTile, which may call HardIA again.
+	/// </summary>
+	private bool hardIASearching = false;
+	/// <summary>
 	/// Counts follow-up attempts on a remembered hit once it has left the active list. The normal
 	/// level gives up after 7.
 	/// </summary>
@@ -82,6 +86,8 @@ public class IaPlayer : MonoBehaviour
 		this.uniteToucheeEnCours.Clear();
 
 		this.IaLastHitList.Remove (data);
+		// The unit whose three hits lined up is gone, so the next one is searched as usual.
+		this.lastUnitWasCannon = false;
 
 		int j = 0;
 		// Each board entry increments j once, so j reaches count after one pass. The while loop
@@ -345,15 +351,13 @@ public class IaPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays a random card, then returns a target cell. The switch uses the card's position in the
-	/// deck, not the card value removed at that position.
+	/// Plays a random card, then returns a target cell chosen for that card.
 	/// </summary>
 	private string getCaseForCard ()
 	{
 		// piocher une carte
 		int card = UnityEngine.Random.Range (0, IaDeck.Count);
-		// RemoveAt shifts later entries down. The index in card still refers to the slot it was
-		// drawn from.
+		int cardId = IaDeck[card];
 		plateau.Instance.playCardJ2 (IaDeck[card]);
 		IaDeck.RemoveAt (card);
 
@@ -365,16 +369,16 @@ public class IaPlayer : MonoBehaviour
 		// variables permettant de tester les cases des lignes
 		int j = 1;
 
-		switch (card)
+		switch (cardId)
 		{
 		// carte 9 getCaseForCard
 		case 5:
 
 			// pose le point de départ de test (R1-C3)
 			for (int i = 0; i < this.nbrCases; i++) {
-				string rligne = ("R" + j + "C" + (3 * j));
-				string rligne2 = ("R" + j + "C" + (5 * j));
-				string rligne3 = ("R" + j + "C" + (7 * j));
+				string rligne = ("R" + j + "C" + 3);
+				string rligne2 = ("R" + j + "C" + 5);
+				string rligne3 = ("R" + j + "C" + 7);
 
 				abCase test = plateau.Instance.cellsListJ1 [rligne].GetComponent<abCase> ();
 				abCase test2 = plateau.Instance.cellsListJ1 [rligne2].GetComponent<abCase> ();
@@ -397,7 +401,7 @@ public class IaPlayer : MonoBehaviour
 
 			// prends une ligne entière au hasard et on valide
 			int rand1 = UnityEngine.Random.Range (0, caseLignes.Count);
-			caseFind = caseLignes [rand1];
+			caseFind = caseLignes.Count > 0 ? caseLignes [rand1] : this.returnsRandomCase ();
 
 			break;
 
@@ -406,13 +410,12 @@ public class IaPlayer : MonoBehaviour
 
 			// pose le point de départ de test (R1-C1)
 			for (int i = 0; i < this.nbrCases; i++) {
-				// With j=1 this builds R1C1, R1C3, R1C5, R1C7 and R1C9. Column = multiple × j, so
-				// the keys grow quickly with j.
-				string rligne1 = ("R" + j + "C" + j);
-				string rligne2 = ("R" + j + "C" + (3 * j));
-				string rligne3 = ("R" + j + "C" + (5 * j));
-				string rligne4 = ("R" + j + "C" + (7 * j));
-				string rligne5 = ("R" + j + "C" + (9 * j));
+				// With j=1 this builds R1C1, R1C3, R1C5, R1C7 and R1C9, the columns card 7 strikes.
+				string rligne1 = ("R" + j + "C" + 1);
+				string rligne2 = ("R" + j + "C" + 3);
+				string rligne3 = ("R" + j + "C" + 5);
+				string rligne4 = ("R" + j + "C" + 7);
+				string rligne5 = ("R" + j + "C" + 9);
 
 				abCase test1 = plateau.Instance.cellsListJ1 [rligne1].GetComponent<abCase> ();
 				abCase test2 = plateau.Instance.cellsListJ1 [rligne2].GetComponent<abCase> ();
@@ -452,7 +455,7 @@ public class IaPlayer : MonoBehaviour
 
 			// prends une ligne entière au hasard et on valide
 			int rand2 = UnityEngine.Random.Range (0, caseLignes.Count);
-			caseFind = caseLignes [rand2];
+			caseFind = caseLignes.Count > 0 ? caseLignes [rand2] : this.returnsRandomCase ();
 
 			break;
 
@@ -721,11 +724,11 @@ public class IaPlayer : MonoBehaviour
 			index = this.caseAvant;
 
 		// -- test de la case a gauche + 1
-		if (index == -1 && this.uniteToucheeEnCours[0] < this.uniteToucheeEnCours[1] && this.cas2Avant >= 0 && this.lastSuccessHitInt % 9 != 0 && !usedTiles.Contains (this.cas2Avant))
+		if (index == -1 && this.uniteToucheeEnCours[0] < this.uniteToucheeEnCours[1] && this.cas2Avant >= 0 && this.lastSuccessHitInt % 9 > 1 && !usedTiles.Contains (this.cas2Avant))
 			index = this.cas2Avant;
 
 		// -- test de la case à droite + 1
-		if (index == -1 && this.uniteToucheeEnCours[0] > this.uniteToucheeEnCours[1] && this.cas2Apres % 9 != 0 && !usedTiles.Contains (this.cas2Apres))
+		if (index == -1 && this.uniteToucheeEnCours[0] > this.uniteToucheeEnCours[1] && this.lastSuccessHitInt % 9 < 7 && !usedTiles.Contains (this.cas2Apres))
 			index = this.cas2Apres;
 
 		return index;
@@ -757,14 +760,14 @@ public class IaPlayer : MonoBehaviour
 	bool testTroisSurMemeLigne ()
 	{
 		int j = this.uniteToucheeEnCours.Count;
-		// Three horizontal neighbours n, n+1, n+2 sum to 3n+3. For example, 10+11+12 = 33 =
-		// 3×(10+1).
+		// Three horizontal neighbours n, n+1, n+2 of one row sum to 3n+3. For example, 10+11+12 =
+		// 33 = 3×(10+1).
 		int result = Mathf.Min (new int [] {this.uniteToucheeEnCours [j - 3], this.uniteToucheeEnCours [j - 2], this.uniteToucheeEnCours [j - 1]});
 		int result2 = (this.uniteToucheeEnCours [j - 3] + this.uniteToucheeEnCours [j - 2] + this.uniteToucheeEnCours [j - 1]);
 		int result3 = 3 * (result + 1);
 
 		// -- si le resultat des 3 unit = le resultat calculé, c'est qu'elles sont bien sur la même ligne
-		if (result2 == result3) {
+		if (result2 == result3 && result / 9 == (result + 2) / 9) {
 			return true;
 		}
 
@@ -793,9 +796,10 @@ public class IaPlayer : MonoBehaviour
 	{
 		int j = this.uniteToucheeEnCours.Count;
 
-		// The last two hits are horizontal neighbours when they differ by exactly 1. This check
-		// also passes across a row edge, such as 8 and 9.
-		if (this.uniteToucheeEnCours [j - 2] == this.uniteToucheeEnCours [j - 1] + 1 || this.uniteToucheeEnCours [j - 2] == this.uniteToucheeEnCours [j - 1] - 1) {
+		// The last two hits are horizontal neighbours when they differ by exactly 1 in one row; 8
+		// and 9 lie on two rows.
+		if ((this.uniteToucheeEnCours [j - 2] == this.uniteToucheeEnCours [j - 1] + 1 || this.uniteToucheeEnCours [j - 2] == this.uniteToucheeEnCours [j - 1] - 1)
+			&& this.uniteToucheeEnCours [j - 2] / 9 == this.uniteToucheeEnCours [j - 1] / 9) {
 			return true;
 		}
 
@@ -937,9 +941,12 @@ public class IaPlayer : MonoBehaviour
 		if (index == -1) {
 
 			// -- si la liste des touchés contient encore quelque chose
-			if (this.uniteToucheeEnCours.Count > 0) {
+			// (once only: a searchForTile that comes back here takes a random cell)
+			if (this.uniteToucheeEnCours.Count > 0 && !this.hardIASearching) {
 				// -- on relance le test quoiqu'il arrive
+				this.hardIASearching = true;
 				caseReturn = this.searchForTile ();
+				this.hardIASearching = false;
 
 			} else {
 				// -- faudrait pas en arriver à la mais on sait jamais...	
@@ -947,8 +954,9 @@ public class IaPlayer : MonoBehaviour
 			}
 		}
 
-		// -- on marque la case choisie comme déja utilisée
-		this.usedTiles.Add (index);
+		// -- on marque la case choisie comme déja utilisée (the fallbacks above mark their own)
+		if (index != -1)
+			this.usedTiles.Add (index);
 
 		return caseReturn;
 	}

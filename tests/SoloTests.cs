@@ -114,12 +114,12 @@ public class SoloTests
 	}
 
 	[Theory]
-	[InlineData(0, 54, 8, 1)]
-	[InlineData(1, 140, 29, 2)]
-	[InlineData(2, 280, 58, 3)]
-	public void AGameAtEachLevelEndsWithItsRewardsThenRevanche(int level, int coins, int xp, int keys)
+	[InlineData(0, 54, 8, 1, 95)]   // the win takes the player from rank 0 to rank 1
+	[InlineData(1, 140, 29, 2, 0)]
+	[InlineData(2, 280, 58, 3, 0)]
+	public void AGameAtEachLevelEndsWithItsRewardsThenRevanche(int level, int coins, int xp, int keys, int xp0)
 	{
-		var player = Solo(level.ToString());
+		var player = Solo(level.ToString(), () => Score.AddExper(xp0));
 		int coins0 = Score.Coins;
 		Begin(player);
 		Assert.False(Open("DialogIAplacing"));
@@ -134,9 +134,10 @@ public class SoloTests
 
 		Until(player, () => Open("DialogWinLose"));
 		Assert.Equal("You win!", T("WinLoseText"));
-		Assert.Equal((coins0 + coins, xp, keys), (Score.Coins, Score.Exper, Score.Keys));
+		Assert.Equal((coins0 + coins, xp0 + xp, keys), (Score.Coins, Score.Exper, Score.Keys));
 		player.Command("click DialogWinLoseClose");
 		player.Wait(4f);
+		Assert.Equal(xp0 > 0, Shown("RankChangePanel"));
 		Assert.Equal("You win!", T("EndGameTitle"));
 		Assert.Equal(new[] { "Easy", "Normal", "Hard" }[level], T("AiLevelText"));
 		Assert.Equal((81, 81), (GameObject.Find("recap1").transform.childCount, GameObject.Find("recap2").transform.childCount));
@@ -169,12 +170,7 @@ public class SoloTests
 	[InlineData(15, 9, 0, -1)]
 	public void EachCardPlaysItsEffectAndTheTurnGoesOn(int id, int attacked, int uncovered, int revealed)
 	{
-		var player = Solo("0Cartes", () =>
-		{
-			Score.AddExper(100);   // rank 1: one card a game
-			PlayerPrefs.SetString("poca", string.Join("5", Enumerable.Range(0, 16).Select(i => i != id ? "0" : i == 0 ? "1" : (2 * i).ToString())));
-			SaveLayout();
-		});
+		var player = Solo("0Cartes", () => OwningOnly(id));
 		Assert.Equal(new[] { "Carte" + id }, Pl.cartesManager.cardsObj.Where(c => c.activeSelf).Select(c => c.name));
 		Begin(player, restore: true);
 		Until(player, () => Ready);
@@ -203,6 +199,44 @@ public class SoloTests
 			Assert.Equal(-1, Pl.P1oppoDefenseCard);
 			if (id == 14) Assert.Equal(j1, Attacked(Pl.cellsListJ1));   // the dome stopped it
 		}
+	}
+
+	/// <summary>A rank 1 player (one card a game) who owns only this card and has the saved layout.</summary>
+	static void OwningOnly(int id)
+	{
+		Score.AddExper(100);
+		PlayerPrefs.SetString("poca", string.Join("5", Enumerable.Range(0, 16).Select(i => i != id ? "0" : i == 0 ? "1" : (2 * i).ToString())));
+		SaveLayout();
+	}
+
+	[Fact]
+	public void ARowCardOnARowAlreadyShotEndsTheTurnWithNoShot()
+	{
+		var player = Solo("0Cartes", () => OwningOnly(5));
+		Begin(player, restore: true);
+		Until(player, () => Ready);
+		foreach (var square in new[] { "K5Q7", "K5Q5", "K5Q3" }) Sq(square).Attacked = true;   // shot in earlier turns
+		int j1 = Attacked(Pl.cellsListJ1);
+		player.Command("click btCarteJ1");
+		player.Command("click Carte5");
+		player.Command("tap K5Q2");
+		Until(player, () => Attacked(Pl.cellsListJ1) > j1, 30f);   // the computer's turn comes
+		Assert.Equal(3, Attacked(Pl.cellsListJ2));
+	}
+
+	[Theory]
+	[InlineData(5, "3 5 7")]
+	[InlineData(7, "1 3 5 7 9")]
+	public void TheComputerPlaysARowCardOnOneOfYourRows(int id, string columns)
+	{
+		var player = Solo("2Cartes", SaveLayout);
+		Begin(player, restore: true);
+		var ia = IaPlayer.Instance;
+		while (Build.Get<string>(ia, "lastShot") == string.Empty) { if (Ready) Shoot(player, false); else player.Wait(0.1f); }
+		ia.IaDeck = new List<int> { id };   // after its first shot, which may play a card another way
+		while (ia.IaDeck.Count > 0) { if (Ready) Shoot(player, false); else player.Wait(0.1f); }
+		Until(player, () => Ready, 30f);
+		Assert.Contains(Enumerable.Range(1, 9), row => columns.Split(' ').All(c => Sq("R" + row + "C" + c).Attacked));
 	}
 
 	[Fact]
