@@ -503,23 +503,23 @@ public class netplateau : GamePlateauManager {
     }
       
     // An attack that arrives mid-resolution is stored and retried every 0.2 s until treatingAttack
-    // clears. Only the latest pending attack is kept.
+    // clears. Each pending attack is retried with its own values.
     if (treatingAttack) {
       AttackReceivedTile = tileNP; // Save the last attack we tried to do
       AttackReceivedCard = oPlayedCardId;
       AttackRndm1 = rndm1;
       AttackRndm2 = rndm2;
       AttackRndm3 = rndm3;
-      StartCoroutine (receivedAttackWait ());
+      StartCoroutine (receivedAttackWait (tileNP, oPlayedCardId, rndm1, rndm2, rndm3));
     } else {
       oNetAttackCase (tileNP, oPlayedCardId, rndm1, rndm2, rndm3);
     }
   }
 
-  IEnumerator receivedAttackWait() {
+  IEnumerator receivedAttackWait(string tileName, int oPlayedCardId, int rndm1, int rndm2, int rndm3) {
     // Wait 200 ms for mobile devices because they are less fast than the computers
     yield return new WaitForSeconds(0.2f);
-    netAttackCase (AttackReceivedTile, AttackReceivedCard, AttackRndm1, AttackRndm2, AttackRndm3);
+    netAttackCase (tileName, oPlayedCardId, rndm1, rndm2, rndm3);
   }
 
   /// <summary>

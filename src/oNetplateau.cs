@@ -661,8 +661,7 @@ public class oNetplateau : GamePlateauManager
         }
 
         // An attack arriving while another is being resolved is stored and retried every 0.1 s
-        // until the first one finishes. Only one pending attack is held; a second arrival
-        // overwrites it.
+        // until the first one finishes, each pending attack with its own values.
         if(treatingAttack)
         {
             AttackReceivedTile = tile;
@@ -670,7 +669,7 @@ public class oNetplateau : GamePlateauManager
             AttackRndm1 = rndm1;
             AttackRndm2 = rndm2;
             AttackRndm3 = rndm3;
-            StartCoroutine(receivedAttackWait());
+            StartCoroutine(receivedAttackWait(tile, oPlayedCardId, rndm1, rndm2, rndm3));
         }
         else
         {
@@ -679,10 +678,10 @@ public class oNetplateau : GamePlateauManager
 
     }
 
-    IEnumerator receivedAttackWait()
+    IEnumerator receivedAttackWait(string tileName, int oPlayedCardId, int rndm1, int rndm2, int rndm3)
     {
         yield return new WaitForSeconds(0.1f);
-        netAttackCase(AttackReceivedTile, AttackReceivedCard, AttackRndm1, AttackRndm2, AttackRndm3);
+        netAttackCase(tileName, oPlayedCardId, rndm1, rndm2, rndm3);
     }
 
     public void oNetAttackCase(string tileName, int oPlayedCardId, int rndm1, int rndm2, int rndm3)

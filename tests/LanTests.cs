@@ -199,6 +199,17 @@ public class LanTests : IDisposable
 		Assert.Equal((true, false), (Tile(hit).Attacked, Tile(spared).Attacked));
 	}
 
+	[Fact]
+	public void ShotsArrivingWhileOneIsResolvedAreEachResolvedAfterIt()
+	{
+		var np = HostAlone();
+		np.playerTurn = playerTurnEnum.playerTwo;
+		np.gameState = gameStateEnum.Playing;
+		foreach (var square in new[] { "K3Q4", "K3Q5", "K3Q6" }) Me.CallCmdSendAttackCell(square, -1, 0, 0, 0);
+		Fresh.Seconds(6f);
+		Assert.Equal((true, true, true), (Tile("R3C4").Attacked, Tile("R3C5").Attacked, Tile("R3C6").Attacked));
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
