@@ -62,6 +62,7 @@ public class WeeklyRewardManager : MonoBehaviour
     // PREFS KEYS
     private const string _WEEKCOFSTARTED = "wekof";
     private const string _WEEKCOFOPEN = "wekofopn";
+    private const string _WEEKCOFOPENDAY = "wekofopnday";
 
     private IEnumerator coroutine1;
 
@@ -76,8 +77,9 @@ public class WeeklyRewardManager : MonoBehaviour
         //set up today day Start of the week
         if (dayToday == DayOfWeek.Monday && PlayerPrefs.GetInt(_WEEKCOFSTARTED) == 0)
         {
-            // A chest already opened this week keeps the chest panel hidden, even on Monday.
-            if (PlayerPrefs.GetInt(_WEEKCOFOPEN) == 1)
+            // A chest already opened this week, that is today, keeps the chest panel hidden. One
+            // opened in an earlier week no longer counts.
+            if (PlayerPrefs.GetInt(_WEEKCOFOPEN) == 1 && PlayerPrefs.GetString(_WEEKCOFOPENDAY) == ClockInfoFromSystem.ToString("yyyyMMdd"))
             {
                 KeyRewardUI.SetActive(false);
             }
@@ -195,6 +197,7 @@ public class WeeklyRewardManager : MonoBehaviour
         // The flags are written before the delay, so leaving during the wait still counts as
         // opened for this week.
         PlayerPrefs.SetInt(_WEEKCOFOPEN, 1);
+        PlayerPrefs.SetString(_WEEKCOFOPENDAY, DateTime.Now.ToString("yyyyMMdd"));
         PlayerPrefs.SetInt(_WEEKCOFSTARTED, 0);
 
         yield return new WaitForSeconds(delay);

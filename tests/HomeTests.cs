@@ -263,13 +263,22 @@ public class HomeTests
 		Assert.Equal(1, PlayerPrefs.GetInt("wekofopn"));
 	}
 
-	[Fact]
-	public void KeysResetOnlyAtTheStartOfAWeek()
+	[Theory]
+	[InlineData(null)]
+	[InlineData(-7)]   // a chest opened a week ago
+	[InlineData(0)]    // a chest opened today
+	public void KeysResetOnlyAtTheStartOfAWeek(int? chestOpenedDaysAgo)
 	{
-		Home(() => { Score.AddKeys(15); PlayerPrefs.SetInt("wekof", 0); });
-		bool monday = DateTime.Now.DayOfWeek == DayOfWeek.Monday;
-		Assert.Equal(monday ? 0 : 15, Score.Keys);
-		Assert.Equal(monday ? 1 : 0, PlayerPrefs.GetInt("wekof"));
+		Home(() =>
+		{
+			Score.AddKeys(15);
+			PlayerPrefs.SetInt("wekof", 0);
+			if (chestOpenedDaysAgo is int days) { PlayerPrefs.SetInt("wekofopn", 1); PlayerPrefs.SetString("wekofopnday", DateTime.Now.AddDays(days).ToString("yyyyMMdd")); }
+		});
+		bool newWeek = DateTime.Now.DayOfWeek == DayOfWeek.Monday && chestOpenedDaysAgo != 0;
+		Assert.Equal(newWeek ? 0 : 15, Score.Keys);
+		Assert.Equal(newWeek ? 1 : 0, PlayerPrefs.GetInt("wekof"));
+		Assert.Equal(newWeek || chestOpenedDaysAgo == null, Shown("KeyRewardUI"));
 	}
 
 	[Fact]
