@@ -198,16 +198,16 @@ public class innerShop : MonoBehaviour {
 				op1.SetActive (true);
 			}
 		} else {
-			// Any day matching no range, such as Sunday the 7th, shows op1.
-			if (dateToday >= 2 && dateToday < 7) {
+			// Sunday shows the offer of the Saturday before it: its ranges are Saturday's one day on.
+			if (dateToday >= 2 && dateToday < 8) {
 				op3.SetActive (true);
-			} else if (dateToday >= 8 && dateToday < 14) {
+			} else if (dateToday >= 8 && dateToday < 15) {
 				op2.SetActive (true);
-			} else if (dateToday >= 15 && dateToday < 21) {
+			} else if (dateToday >= 15 && dateToday < 22) {
 				op1.SetActive (true);
-			} else if (dateToday >= 21 && dateToday < 28) {
+			} else if (dateToday >= 22 && dateToday < 29) {
 				op3.SetActive (true);
-			} else if (dateToday >= 28 && dateToday < 31) {
+			} else if (dateToday >= 29 && dateToday < 31) {
 				op2.SetActive (true);
 			} else {
 				op1.SetActive (true);

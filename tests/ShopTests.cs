@@ -86,7 +86,7 @@ public class ShopTests
 	[InlineData("2026-08-29", "op2")]
 	[InlineData("2026-05-30", "op1")]
 	[InlineData("2026-01-04", "op3")]
-	[InlineData("2026-06-07", "op1")]
+	[InlineData("2026-06-07", "op3")]   // as the Saturday before it
 	[InlineData("2026-01-11", "op2")]
 	[InlineData("2026-01-25", "op3")]
 	[InlineData("2026-03-29", "op2")]
