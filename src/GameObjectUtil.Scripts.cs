@@ -17,7 +17,7 @@ public class GameObjectUtil
 		pos = new Vector3 (pos.x, Random.Range(-25, 1), -1 );
 
 		RecycleGameObject recycleGameObject = prefab.GetComponent<RecycleGameObject>();
-		ObjectPool objectPool = GetObjectPool(recycleGameObject);
+		ObjectPool objectPool = recycleGameObject != null ? GetObjectPool(recycleGameObject) : null;
 		if (recycleGameObject != null && objectPool != null)
 		{
 			result = objectPool.NextObject (pos).gameObject;

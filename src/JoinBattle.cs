@@ -216,6 +216,7 @@ public class JoinBattle : Photon.MonoBehaviour
     }
     NbrJoin = 0;
     temps = 20;
+    tempsTot = temps;
     EnCours = true;
     BtnAccept.SetActive (true);
     BtnAccept.GetComponent<Button>().interactable = true;

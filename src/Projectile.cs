@@ -36,11 +36,12 @@ public class Projectile : MonoBehaviour {
         // than near ones.
         float m = Mathf.Abs(dist) / 100;
         float nextX = Mathf.MoveTowards(transform.position.x, x1, speed * (Time.deltaTime + m));
-        // Divides by dist. A target straight above or below (dist 0) gives NaN positions.
-        float baseY = Mathf.Lerp(startPos.y, targetPos.y, (nextX - x0) / dist);
+        // Divides by dist; a target straight above or below (dist 0) is reached by falling
+        // straight down or up to it instead.
+        float baseY = dist == 0 ? Mathf.MoveTowards(transform.position.y, targetPos.y, speed * Time.deltaTime) : Mathf.Lerp(startPos.y, targetPos.y, (nextX - x0) / dist);
         // The parabola is 0 at both ends and peaks at arcHeight at the midpoint. At nextX = x0 +
         // dist/2 the value is arcHeight × (-dist²/4) / (-dist²/4) = arcHeight.
-        float arc = arcHeight * (nextX - x0) * (nextX - x1) / (-0.25f * dist * dist);
+        float arc = dist == 0 ? 0 : arcHeight * (nextX - x0) * (nextX - x1) / (-0.25f * dist * dist);
         nextPos = new Vector3(nextX, baseY + arc, transform.position.z);
 
         transform.rotation = LookAt2D(nextPos - transform.position);

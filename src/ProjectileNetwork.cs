@@ -40,8 +40,9 @@ void Update () {
 
     float nextX = Mathf.MoveTowards(transform.position.x, x1, speed * (Time.deltaTime + dt) );
 
-    float baseY = Mathf.Lerp(startPos.y, targetPos.y, (nextX - x0) / distance);
-    float arc = arcHeight * (nextX - x0) * (nextX - x1) / (-0.25f * distance * distance);
+    // A target straight above or below (distance 0) is reached by moving straight to it.
+    float baseY = distance == 0 ? Mathf.MoveTowards(transform.position.y, targetPos.y, speed * Time.deltaTime) : Mathf.Lerp(startPos.y, targetPos.y, (nextX - x0) / distance);
+    float arc = distance == 0 ? 0 : arcHeight * (nextX - x0) * (nextX - x1) / (-0.25f * distance * distance);
     nextPos = new Vector3(nextX, baseY + arc, transform.position.z);
 
     // Rotate to face the next position, and then move there

@@ -42,12 +42,13 @@ public class ProjectileOnline : MonoBehaviour {
 
     var nextX = Mathf.MoveTowards (transform.position.x, x1, speed * (Time.deltaTime + d));
 
-    // This divides by dist, so a target at the same x as the start gives NaN.
-    var baseY = Mathf.Lerp (startPos.y, targetPos.y, (nextX - x0) / dist);
+    // This divides by dist, so a target at the same x as the start is reached by moving straight
+    // to it instead.
+    var baseY = dist == 0 ? Mathf.MoveTowards (transform.position.y, targetPos.y, speed * Time.deltaTime) : Mathf.Lerp (startPos.y, targetPos.y, (nextX - x0) / dist);
 
     // Parabola that is zero at both ends and reaches arcHeight at the midpoint. For example, with
     // dist 4 and halfway at 2, arc = h*2*(-2)/(-4) = h.
-    var arc = arcHeight * (nextX - x0) * (nextX - x1) / (-0.25f * dist * dist);
+    var arc = dist == 0 ? 0 : arcHeight * (nextX - x0) * (nextX - x1) / (-0.25f * dist * dist);
 
     nextPos = new Vector3 (nextX, baseY + arc, transform.position.z);
 

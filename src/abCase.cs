@@ -146,7 +146,7 @@ public class abCase : MonoBehaviour
 
     private void place1CUnit(abUnits data)
     {
-        if (!Occupied) sousUnit.color = Color.white;
+        if (!Occupied || OccupiedBy == data.name) sousUnit.color = Color.white;
         data.unitCasePostion = transform.name;
     }
 

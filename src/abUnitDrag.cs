@@ -53,10 +53,13 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
 
             dragableItem = dgoAbUnit.draggable;
 
-            // Marks the unit as in flight each tick so squares keep showing red over occupied
-            // cells until it is dropped.
-            dgoAbUnit.dropped = false;
-            dgoAbUnit.positioned = false;
+            // Marks a draggable unit as in flight each tick so squares keep showing red over
+            // occupied cells until it is dropped.
+            if (dragableItem)
+            {
+                dgoAbUnit.dropped = false;
+                dgoAbUnit.positioned = false;
+            }
         }
         else
         {
@@ -72,13 +75,13 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
         {
             abUnits data = handledObj.GetComponent<abUnits>();
 
-            // No drop handler ran, so the unit is returned near its last stable square; it ends up
-            // 0.15 below the square, while drops place it 0.15 above.
+            // No drop handler ran, so the unit is returned to its last stable square, 0.15 above it
+            // as drops place it.
             if (!data.dropped)
             {
                 GameObject OldGO = GameObject.Find(data.unitCasePostionStable);
                 Vector2 GOOpos = OldGO.transform.position;
-                Vector2 newpos = new Vector2(GOOpos.x, GOOpos.y - 0.15f);
+                Vector2 newpos = new Vector2(GOOpos.x, GOOpos.y + 0.15f);
                 handledObj.transform.position = newpos;
 
                 data.posIsNotOK();
@@ -173,7 +176,7 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
             }
             else if (data.isStartPosition)
             {
-                GameObject oldgo = GameObject.Find(data.unitCasePostion);
+                GameObject oldgo = GameObject.Find(data.unitCasePostionStable);
                 Vector2 oldgopos = oldgo.transform.position;
                 Vector2 newpos = new Vector2(oldgopos.x, oldgopos.y + 0.15f);
                 droppedGO.transform.position = newpos;

@@ -655,8 +655,8 @@ public void getRotateButtonToggle()
 
               if (data.isLeftOriented == true)
               {
-                Vector2 unitShadowActualPosition = shadowHL.transform.localPosition;
-                shadowHL.transform.localPosition = new Vector3(unitShadowActualPosition.x,  unitShadowActualPosition.y, -0.1f);
+                Vector2 unitShadowActualPosition = data.shadowHL.transform.localPosition;
+                data.shadowHL.transform.localPosition = new Vector3(unitShadowActualPosition.x,  unitShadowActualPosition.y, -0.1f);
               }
 
               sharedData.Instance.gameManager.checkIfTileOccupied();

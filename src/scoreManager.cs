@@ -141,8 +141,8 @@ public class scoreManager : MonoBehaviour
 
     void Start()
     {
-		// Penalty for quitting a match before the end. Level 55 marks a human match. Otherwise the
-		// flag is 1 here, so the AI penalty uses level 1.
+		// Penalty for quitting a match before the end. Level 55 marks a human match, any other the
+		// AI level of the match quit.
 		if (PlayerPrefs.GetInt(haveQuitBeforeEndGame) == 1)
 		{
 			if (PlayerPrefs.GetInt(haveQuitBeforeEndGameLeveL) == 55)
@@ -151,7 +151,7 @@ public class scoreManager : MonoBehaviour
 			}
 			else
 			{
-				animRem(loseAmount("IA", PlayerPrefs.GetInt(haveQuitBeforeEndGame)), "expr");
+				animRem(loseAmount("IA", PlayerPrefs.GetInt(haveQuitBeforeEndGameLeveL)), "expr");
 			}
 
 			// Both flags are cleared so the penalty is applied only once.
