@@ -61,8 +61,8 @@ public class LanTests : IDisposable
 	}
 
 	/// <summary>
-	/// Fires at a square of the enemy grid once it is this copy's turn, until the shot has landed, then waits as a
-	/// player would: a shot reaching the other copy while it still resolves one is held only until the next arrives.
+	/// Fires at a square of the enemy grid once it is this copy's turn, until the shot has landed, then waits a second
+	/// as a player would.
 	/// </summary>
 	void Shoot(netplateau np, string square)
 	{
