@@ -487,8 +487,8 @@ public class GameInterfaceManager : MonoBehaviour
 
         // Row drives x and column drives y. With the default of 9 cells the grid spans -120 to
         // 120.
-        GameObject obj4 = Instantiate(newTile, new Vector3(originePoint + row * 30, originePoint + col * 30, -5), newTile.transform.rotation);
-        obj4.transform.SetParent(Conteneur.transform, false);
+        GameObject recapTile = Instantiate(newTile, new Vector3(originePoint + row * 30, originePoint + col * 30, -5), newTile.transform.rotation);
+        recapTile.transform.SetParent(Conteneur.transform, false);
 
       }
     }

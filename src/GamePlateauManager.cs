@@ -1153,9 +1153,9 @@ public class GamePlateauManager : MonoBehaviour {
         float offsetY = pos.y - 8;
         // Reads one letter, one digit, one letter and one digit. Example: "K3Q5" gives row 3 and
         // column 5. A two-digit row or column would be misread.
-        string tileColChar = tile.name.Substring(0, 1);
+        string tileRowChar = tile.name.Substring(0, 1);
         int tileRow = int.Parse(tile.name.Substring(1, 1));
-        string tileRowChar = tile.name.Substring(2, 1);
+        string tileColChar = tile.name.Substring(2, 1);
         int tileCol = int.Parse(tile.name.Substring(3, 1));
         cardTile = new List<GameObject>();
         cardTile.Add(GameObject.Find(tile.name));
@@ -1169,22 +1169,22 @@ public class GamePlateauManager : MonoBehaviour {
         if (tileRow + 1 < 10)
         {
             string tempRow = (tileRow + 1).ToString();
-            caseStr.Add(tileColChar + tempRow + tileRowChar + tileCol.ToString());
+            caseStr.Add(tileRowChar + tempRow + tileColChar + tileCol.ToString());
         }
         if (tileRow - 1 > 0)
         {
             string tempRow = (tileRow - 1).ToString();
-            caseStr.Add(tileColChar + tempRow + tileRowChar + tileCol.ToString());
+            caseStr.Add(tileRowChar + tempRow + tileColChar + tileCol.ToString());
         }
         if (tileCol - 1 > 0)
         {
             string tempCol = (tileCol - 1).ToString();
-            caseStr.Add(tileColChar + tileRow.ToString() + tileRowChar + tempCol);
+            caseStr.Add(tileRowChar + tileRow.ToString() + tileColChar + tempCol);
         }
         if (tileCol + 1 < 10)
         {
             string tempCol = (tileCol + 1).ToString();
-            caseStr.Add(tileColChar + tileRow.ToString() + tileRowChar + tempCol);
+            caseStr.Add(tileRowChar + tileRow.ToString() + tileColChar + tempCol);
         }
         playedCardGO.transform.position = new Vector3(offsetX, offsetY, -6);
         playedCardGO.SetActive(true);
@@ -1278,12 +1278,12 @@ public class GamePlateauManager : MonoBehaviour {
     /// </summary>
     public IEnumerator uncoverUnits(int tours){
     	yield return new WaitForSeconds(1.25f);
-        int[] prerandru= new int[3];
+        int[] prerandom= new int[3];
         
         if (onlineGaming) {
-        	prerandru = netPrebakedRand;
+        	prerandom = netPrebakedRand;
         } else {
-        	prerandru = preBakedRandom();
+        	prerandom = preBakedRandom();
         }
         
         // Holds at most two picks. Slots left unfilled stay null, and removing null from the list
@@ -1292,7 +1292,7 @@ public class GamePlateauManager : MonoBehaviour {
         // The rand values index randUnitSelect. preBakedRandom rebuilt that list from the same
         // units, so the indexes line up.
         for (int i=0; i < Mathf.Min(tours,randUnitSelect.Count); i++) {
-        	int rand= prerandru[i];
+        	int rand= prerandom[i];
         	randUnit[i] = randUnitSelect[rand];
         	Renderer[] renderers = randUnit[i].GetComponentsInChildren<Renderer>();
         	foreach (Renderer rend in renderers){
@@ -1425,10 +1425,10 @@ public class GamePlateauManager : MonoBehaviour {
     	//RL_Volley, Admendement Bombardement
         cardAutoPlayin = true;
 		// Parsed the same way as in playCard3: single characters at positions 0 to 3.
-		string tileColChar = tile.name.Substring(0, 1);
-        int tileCol = int.Parse(tile.name.Substring(1, 1));
-        string tileColRow = tile.name.Substring(2, 1);
-        int tileRow = int.Parse(tile.name.Substring(3, 1));
+		string tileRowChar = tile.name.Substring(0, 1);
+        int tileRow = int.Parse(tile.name.Substring(1, 1));
+        string tileColChar = tile.name.Substring(2, 1);
+        int tileCol = int.Parse(tile.name.Substring(3, 1));
         Vector2 pos = tile.transform.position;
 
         float offsetX = pos.x + 2;
@@ -1438,72 +1438,72 @@ public class GamePlateauManager : MonoBehaviour {
         if (cId==12) {
         	//RL_Volley
 			caseStr.Add (tile.name);
-			if (tileCol+1 < 10) {
-                string tempRow = (tileCol + 1).ToString();
-                caseStr.Add(tileColChar + tempRow + tileColRow + tileRow.ToString());
+			if (tileRow+1 < 10) {
+                string tempRow = (tileRow + 1).ToString();
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tileCol.ToString());
             }
-            if (tileCol-1 > 0) {
-                string tempRow = (tileCol - 1).ToString();
-                caseStr.Add(tileColChar + tempRow + tileColRow + tileRow.ToString());
+            if (tileRow-1 > 0) {
+                string tempRow = (tileRow - 1).ToString();
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tileCol.ToString());
             }
-            if (tileRow-1 >0) {
-                string tempCol = (tileRow - 1).ToString();
-                caseStr.Add(tileColChar + tileCol.ToString() + tileColRow + tempCol);
+            if (tileCol-1 >0) {
+                string tempCol = (tileCol - 1).ToString();
+                caseStr.Add(tileRowChar + tileRow.ToString() + tileColChar + tempCol);
             }
-            if (tileRow+1 < 10) {
-                string tempCol = (tileRow + 1).ToString();
-                caseStr.Add(tileColChar + tileCol.ToString() + tileColRow + tempCol);
+            if (tileCol+1 < 10) {
+                string tempCol = (tileCol + 1).ToString();
+                caseStr.Add(tileRowChar + tileRow.ToString() + tileColChar + tempCol);
             }
         }
 		if (cId == 15)
         {
             //Admendement Bombardement
             caseStr.Add(tile.name);
-            if (tileCol + 1 < 10)
+            if (tileRow + 1 < 10)
             {
-                string tempRow = (tileCol + 1).ToString();
-                caseStr.Add(tileColChar + tempRow + tileColRow + tileRow.ToString());
-            }
-            if (tileCol - 1 > 0)
-            {
-                string tempRow = (tileCol - 1).ToString();
-                caseStr.Add(tileColChar + tempRow + tileColRow + tileRow.ToString());
+                string tempRow = (tileRow + 1).ToString();
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tileCol.ToString());
             }
             if (tileRow - 1 > 0)
             {
-                string tempCol = (tileRow - 1).ToString();
-                caseStr.Add(tileColChar + tileCol.ToString() + tileColRow + tempCol);
+                string tempRow = (tileRow - 1).ToString();
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tileCol.ToString());
             }
-            if (tileRow + 1 < 10)
+            if (tileCol - 1 > 0)
             {
-                string tempCol = (tileRow + 1).ToString();
-                caseStr.Add(tileColChar + tileCol.ToString() + tileColRow + tempCol);
+                string tempCol = (tileCol - 1).ToString();
+                caseStr.Add(tileRowChar + tileRow.ToString() + tileColChar + tempCol);
+            }
+            if (tileCol + 1 < 10)
+            {
+                string tempCol = (tileCol + 1).ToString();
+                caseStr.Add(tileRowChar + tileRow.ToString() + tileColChar + tempCol);
             }
             // Card 15 also adds the four diagonal neighbours that stay inside 1..9, for up to 9
             // tiles in all.
-            if (tileCol + 1 < 10 && tileRow + 1 < 10)
+            if (tileRow + 1 < 10 && tileCol + 1 < 10)
             {
+                string tempRow = (tileRow + 1).ToString();
                 string tempCol = (tileCol + 1).ToString();
-                string tamRow = (tileRow + 1).ToString();
-                caseStr.Add(tileColChar + tempCol + tileColRow + tamRow);
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tempCol);
             }
-            if (tileCol - 1 > 0 && tileRow + 1 < 10)
+            if (tileRow - 1 > 0 && tileCol + 1 < 10)
             {
-                string tempCol = (tileCol - 1).ToString();
-                string tamRow = (tileRow + 1).ToString();
-                caseStr.Add(tileColChar + tempCol + tileColRow + tamRow);
-            }
-            if (tileCol - 1 > 0 && tileRow - 1 > 0)
-            {
-                string tempCol = (tileCol - 1).ToString();
-                string tamRow = (tileRow - 1).ToString();
-                caseStr.Add(tileColChar + tempCol + tileColRow + tamRow);
-            }
-            if (tileCol + 1 < 10 && tileRow - 1 > 0)
-            {
+                string tempRow = (tileRow - 1).ToString();
                 string tempCol = (tileCol + 1).ToString();
-                string tamRow = (tileRow - 1).ToString();
-                caseStr.Add(tileColChar + tempCol + tileColRow + tamRow);
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tempCol);
+            }
+            if (tileRow - 1 > 0 && tileCol - 1 > 0)
+            {
+                string tempRow = (tileRow - 1).ToString();
+                string tempCol = (tileCol - 1).ToString();
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tempCol);
+            }
+            if (tileRow + 1 < 10 && tileCol - 1 > 0)
+            {
+                string tempRow = (tileRow + 1).ToString();
+                string tempCol = (tileCol - 1).ToString();
+                caseStr.Add(tileRowChar + tempRow + tileColChar + tempCol);
             }
         }
         nombreDeCoups = 0;

@@ -19,10 +19,10 @@ public class Regions : Photon.MonoBehaviour {
   void Start () {
     PhotonNetwork.autoJoinLobby = false;
     text.text = "";
-    StartCoroutine (ChangeRegionFoo ());
+    StartCoroutine (ChangeRegionDelayed ());
   }
 
-  IEnumerator ChangeRegionFoo () {
+  IEnumerator ChangeRegionDelayed () {
     yield return new WaitForSeconds (1f);
     ChangeRegion (0);
   }

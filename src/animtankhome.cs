@@ -35,14 +35,14 @@ public class animtankhome : MonoBehaviour
 
     void fireShell()
     {
-        int thErr = Random.Range(0, explosionFire.Length);
-        GameObject Err = explosionFire[thErr];
+        int fireIndex = Random.Range(0, explosionFire.Length);
+        GameObject fire = explosionFire[fireIndex];
         // A fire effect still active from a previous shot is skipped rather than restarted.
-        if (!Err.activeSelf)
+        if (!fire.activeSelf)
         {
-            activeFire = Err;
+            activeFire = fire;
             // Index 1 is driven by the cannon animator, every other index by the tank animator.
-            if (thErr == 1)
+            if (fireIndex == 1)
             {
                 SpamShellFirCanon();
             }

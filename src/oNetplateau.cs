@@ -246,9 +246,9 @@ public class oNetplateau : GamePlateauManager
         foreach (GameObject item in gameUnitsList)
         {
 
-            abUnits uicc = item.GetComponent<abUnits>();
+            abUnits data = item.GetComponent<abUnits>();
 
-            if (uicc.IsDestroyed)
+            if (data.IsDestroyed)
             {
                 deadUnits++;
             }
@@ -258,9 +258,9 @@ public class oNetplateau : GamePlateauManager
         foreach (GameObject item in AiGameUnitsList)
         {
 
-            abUnits uicc = item.GetComponent<abUnits>();
+            abUnits data = item.GetComponent<abUnits>();
 
-            if (uicc.IsDestroyed)
+            if (data.IsDestroyed)
             {
                 oppoDeadUnits++;
             }
@@ -493,27 +493,27 @@ public class oNetplateau : GamePlateauManager
         }
         else
         {
-            string unitsname = string.Empty;
             string units = string.Empty;
+            string cells = string.Empty;
             string orient = string.Empty;
 
             foreach (KeyValuePair<string, string> pieces in Instance.UnitsInCell)
             {
                 // Unit names are rewritten from "_1d" to "_2d" so the receiving client finds its
                 // copy of the same unit on the opposing side by name.
-                unitsname = unitsname + pieces.Value.Replace("_1d" , "_2d") + "|";
-                units = units + pieces.Key + "|";
+                units = units + pieces.Value.Replace("_1d" , "_2d") + "|";
+                cells = cells + pieces.Key + "|";
                 orient = orient + (!Instance.UnitsOrientation[pieces.Value] ? "0" : "1") + "|";
 
             }
             // Each field ends with a trailing "|"; removing the last character leaves a clean
             // list. With an empty UnitsInCell the strings are empty and Remove(-1) throws, so at
             // least one unit must be placed by this point.
-            unitsname = unitsname.Remove(unitsname.Length - 1);
             units = units.Remove(units.Length - 1);
+            cells = cells.Remove(cells.Length - 1);
             orient = orient.Remove(orient.Length - 1);
 
-            onlineNetPlayer.CmdSendUnitPlacement(matchId, unitsname, units, orient);  
+            onlineNetPlayer.CmdSendUnitPlacement(matchId, units, cells, orient);  
 
             localUnitsOK = true;
         }
@@ -615,9 +615,9 @@ public class oNetplateau : GamePlateauManager
         // The random values are drawn once here and sent with the attack, so both clients resolve
         // cards with identical numbers.
         int[] pre = preBakedRandom();
-        int def1 = pre[0];
-        int def2 = pre[1];
-        int def3 = pre[2];
+        int rndm1 = pre[0];
+        int rndm2 = pre[1];
+        int rndm3 = pre[2];
 
         CardAttackRndm1 = pre[0];
         CardAttackRndm2 = pre[1];
@@ -626,8 +626,8 @@ public class oNetplateau : GamePlateauManager
         // While an attack is still being resolved, new local clicks are dropped instead of queued.
         if (!treatingAttack)
         {
-            onlineNetPlayer.CmdSendAttackCell(tile.name, playedCardId, def1, def2, def3);
-            oNetAttackCase(tile.name, playedCardId, def1 , def2, def3);
+            onlineNetPlayer.CmdSendAttackCell(tile.name, playedCardId, rndm1, rndm2, rndm3);
+            oNetAttackCase(tile.name, playedCardId, rndm1 , rndm2, rndm3);
         }
         else
         {
@@ -637,10 +637,10 @@ public class oNetplateau : GamePlateauManager
 
     public override void internAttackCase(GameObject tile)
     {
-        int def1 = CardAttackRndm1;
-        int def2 = CardAttackRndm2;
-        int def3 = CardAttackRndm3;
-        oNetAttackCase(tile.name, playedCardId, def1, def2, def3);
+        int rndm1 = CardAttackRndm1;
+        int rndm2 = CardAttackRndm2;
+        int rndm3 = CardAttackRndm3;
+        oNetAttackCase(tile.name, playedCardId, rndm1, rndm2, rndm3);
     }
 
     public void netAttackCase(string tileName, int oPlayedCardId, int rndm1, int rndm2, int rndm3)
