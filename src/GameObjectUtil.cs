@@ -24,7 +24,7 @@ public class GameObjectUtil
 		}
 		else
 		{
-			result = GameObject.Instantiate(prefab) as GameObject;
+			result = GameObject.Instantiate(prefab);
 			result.transform.position = pos;
 		}
 
@@ -54,8 +54,8 @@ public class GameObjectUtil
 		else
 		{
 			// First request for a prefab creates its pool object, named after the prefab.
-			GameObject prefabGameObject = new GameObject(reference.gameObject.name + "ObjectPool");
-			result = prefabGameObject.AddComponent<ObjectPool>();
+			GameObject poolContainer = new GameObject(reference.gameObject.name + "ObjectPool");
+			result = poolContainer.AddComponent<ObjectPool>();
 			result.prefab = reference;
 			pools.Add(reference, result);
 		}

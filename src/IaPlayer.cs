@@ -186,8 +186,7 @@ public class IaPlayer : MonoBehaviour
 
 			} // -- puis les suivantes
 			else {
-				IEnumerator shot = this.otherShots ();
-				StartCoroutine (shot);
+				StartCoroutine (this.otherShots ());
 			}
         }
 	}
@@ -241,7 +240,7 @@ public class IaPlayer : MonoBehaviour
 
 				// Despite the name, this is the number of destroyed units. With 4 or more
 				// destroyed, a card is forced when possible.
-				int destroyedUnits = this.checkForAIUnitsLeft ();
+				int destroyedUnits = this.checkForAIUnitsDestroyed ();
 
 				// joue une carte si il reste qu'une unité a toucher et peutJouerCarte booleen en true
 				// joue une carte si la derniere case jouée par le joueur n'etait pas détruite
@@ -304,7 +303,7 @@ public class IaPlayer : MonoBehaviour
 				} else {
 
 					// verifie si il reste plus de 3 unités
-					int destroyedUnits = this.checkForAIUnitsLeft ();
+					int destroyedUnits = this.checkForAIUnitsDestroyed ();
 
 					// joue une carte si il reste qu'une unité a toucher et peutJouerCarte booleen en true
 					// joue une carte si la derniere case jouée par le joueur n'etait pas détruite
@@ -962,16 +961,14 @@ public class IaPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts destroyed units in the AI's unit list, not remaining ones.
+	/// Counts destroyed units in the AI's unit list.
 	/// </summary>
-	int checkForAIUnitsLeft ()
+	int checkForAIUnitsDestroyed ()
 	{
 		int j = 0;
 
 		foreach (GameObject unit in plateau.Instance.AiGameUnitsList) {
-			bool checker = unit.GetComponent<abUnits> ().IsDestroyed;
-
-			if (checker)
+			if (unit.GetComponent<abUnits> ().IsDestroyed)
 				j++;
 		}
 

@@ -78,7 +78,7 @@ public class WeeklyRewardManager : MonoBehaviour
         if (dayToday == DayOfWeek.Monday && PlayerPrefs.GetInt(_WEEKCOFSTARTED) == 0)
         {
             // A chest already opened this week, that is today, keeps the chest panel hidden. One
-            // opened in an earlier week no longer counts.
+            // opened in an earlier week does not count.
             if (PlayerPrefs.GetInt(_WEEKCOFOPEN) == 1 && PlayerPrefs.GetString(_WEEKCOFOPENDAY) == ClockInfoFromSystem.ToString("yyyyMMdd"))
             {
                 KeyRewardUI.SetActive(false);
@@ -157,29 +157,25 @@ public class WeeklyRewardManager : MonoBehaviour
 		int coef = scoreManager.Instance.getRankCoef ();
         // Worked example with rank coef 2, multiplier 1.2, min 200 and chest index 1: 3 * 1.2 *
         // 200 * 2 = 1440. The int cast truncates any fraction.
-        int result = (int)((coef + 1) * HeboRewardCoinMulti * coins_minRewardValue * (coffre + 1));
-		return result;
+        return (int)((coef + 1) * HeboRewardCoinMulti * coins_minRewardValue * (coffre + 1));
 	}
 
     public int GetMaxCoinHebdoReward(int coffre)
     {
         int coef = scoreManager.Instance.getRankCoef();
-        int result = (int)((coef + 1) * HeboRewardCoinMulti * coins_maxRewardValue * (coffre + 1));
-        return result;
+        return (int)((coef + 1) * HeboRewardCoinMulti * coins_maxRewardValue * (coffre + 1));
     }
 
 	public int GetMinXPHebdoReward(int coffre)
 	{
 		int coef = scoreManager.Instance.getRankCoef ();
-        int result = (int)((coef + 1) * HeboRewardXpMulti * xp_minRewardValue * (coffre + 1));
-        return result;
+        return (int)((coef + 1) * HeboRewardXpMulti * xp_minRewardValue * (coffre + 1));
     }
 
     public int GetMaxXPHebdoReward(int coffre)
     {
         int coef = scoreManager.Instance.getRankCoef();
-        int result = (int)((coef + 1) * HeboRewardXpMulti * xp_maxRewardValue * (coffre + 1));
-        return result;
+        return (int)((coef + 1) * HeboRewardXpMulti * xp_maxRewardValue * (coffre + 1));
     }
 
     /// <summary>

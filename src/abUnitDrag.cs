@@ -152,15 +152,15 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
                 droppedGO.transform.position = newpos3;
 
                 //Flip la carte en poitillé
-                float zRot = (data.isLeftOriented ? 180 : 0);
-                float newX = (data.isLeftOriented ? -0.4f : 0.4f);
+                float yRot = (data.isLeftOriented ? 180 : 0);
+                float newZHL = (data.isLeftOriented ? -0.4f : 0.4f);
                 float newZ = (data.isLeftOriented ? -0.1f : 0.1f);
 
                 Vector2 curLocPos = data.sousUnitHL.transform.localPosition;
                 Vector2 curLocPosShadow = data.shadowHL.transform.localPosition;
 
-                transform.eulerAngles = new Vector3(0f, zRot, 0f);
-                data.sousUnitHL.transform.localPosition = new Vector3(curLocPos.x, curLocPos.y, newX);
+                transform.eulerAngles = new Vector3(0f, yRot, 0f);
+                data.sousUnitHL.transform.localPosition = new Vector3(curLocPos.x, curLocPos.y, newZHL);
                 data.shadowHL.transform.localPosition = new Vector3(curLocPosShadow.x, curLocPosShadow.y, newZ);
 
                 data.reCheckPos(data);
@@ -182,7 +182,7 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
                 droppedGO.transform.position = newpos;
                 data.posIsNotOK();
             }
-            (data).GetComponent<abUnits>().changeZonUnit(0);
+            data.changeZonUnit(0);
         }
     }
 
@@ -200,17 +200,17 @@ public class abUnitDrag : MonoBehaviour, IDragHandler, IDropHandler, IBeginDragH
             Vector2 newpos = go.transform.position;
             Vector2 newpos2 = new Vector2(newpos.x, newpos.y + 0.15f);
             droppedGO.transform.position = newpos2;
-            (data).GetComponent<abUnits>().changeZonUnit(0);
+            data.changeZonUnit(0);
 
-            float zRot = (data.isLeftOriented ? 180 : 0);
-            float newX = (data.isLeftOriented ? -0.4f : 0.4f);
+            float yRot = (data.isLeftOriented ? 180 : 0);
+            float newZHL = (data.isLeftOriented ? -0.4f : 0.4f);
             float newZ = (data.isLeftOriented ? -0.1f : 0.1f);
 
             Vector2 curLocPos = data.sousUnitHL.transform.localPosition;
             Vector2 curLocPosShadow = data.shadowHL.transform.localPosition;
 
-            transform.eulerAngles = new Vector3(0f, zRot, 0f);
-            data.sousUnitHL.transform.localPosition = new Vector3(curLocPos.x, curLocPos.y, newX);
+            transform.eulerAngles = new Vector3(0f, yRot, 0f);
+            data.sousUnitHL.transform.localPosition = new Vector3(curLocPos.x, curLocPos.y, newZHL);
             data.shadowHL.transform.localPosition = new Vector3(curLocPosShadow.x, curLocPosShadow.y, newZ);
 
             data.posIsOK();

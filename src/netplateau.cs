@@ -290,7 +290,7 @@ public class netplateau : GamePlateauManager {
   IEnumerator WinByDisconnect () {
     yield return new WaitForSeconds (0.2f);
 
-    // This disconnect path is the only one shown that raises the "vctr" win counter directly.
+    // A win by disconnection raises the "vctr" win counter directly.
     PlayerPrefs.SetInt ("vctr", PlayerPrefs.GetInt ("vctr", 0) + 1);
     PlayerPrefs.SetString ("lastWinner", "Player1");
 
@@ -412,9 +412,9 @@ public class netplateau : GamePlateauManager {
           if (myUnitCase != null) {
             unitInfo.positioned = true;
             unitInfo.isStartPosition = false;
-            Vector2 myCasepos = (Vector2)myUnitCase.transform.position;
+            Vector2 myCasepos = myUnitCase.transform.position;
             Vector2 nUnitCasepos = new Vector2(myCasepos.x, myCasepos.y + 0.15f);
-            myUnit.transform.position = (Vector3)nUnitCasepos;
+            myUnit.transform.position = nUnitCasepos;
             // "0" is right-facing, anything else is left, which matches the encoding in
             // sendUnitsPlacement.
             unitInfo.isLeftOriented = (gameOrient [i] == "0") ? false : true;

@@ -163,8 +163,7 @@ public class scoreManager : MonoBehaviour
 
     public string inttohex(int intv)
     {
-        string hexv = intv.ToString("X");
-        return hexv;
+        return intv.ToString("X");
     }
 
     public int hextoint(string hexv)
